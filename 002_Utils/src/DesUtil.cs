@@ -1,0 +1,65 @@
+using System;
+using System.Text;
+using System.Security.Cryptography;
+using System.IO;
+
+namespace Utils
+{
+    public static class DesUtil
+    {
+        private static readonly string DefaultKey = "CHANGEME"; //必须是8位
+        private static readonly string DefaultIV = "CHANGEIV";
+
+
+        public static string DESEncrypt(string data)
+        {
+            return DESEncrypt(data, DefaultKey, DefaultIV);
+        }
+
+        public static string DESDecrypt(string data)
+        {
+            return DESDecrypt(data, DefaultKey, DefaultIV);
+        }
+
+        public static string DESEncrypt(string data, string key, string iv)
+        {
+            byte[] byKey = System.Text.ASCIIEncoding.UTF8.GetBytes(key);
+            byte[] byIV = System.Text.ASCIIEncoding.UTF8.GetBytes(iv);
+
+            DESCryptoServiceProvider cryptoProvider = new DESCryptoServiceProvider();
+            int i = cryptoProvider.KeySize;
+            MemoryStream ms = new MemoryStream();
+            CryptoStream cst = new CryptoStream(ms, cryptoProvider.CreateEncryptor(byKey, byIV), CryptoStreamMode.Write);
+
+            StreamWriter sw = new StreamWriter(cst, System.Text.ASCIIEncoding.UTF8);
+
+            sw.Write(data);
+            sw.Flush();
+            cst.FlushFinalBlock();
+            sw.Flush();
+            return Convert.ToBase64String(ms.GetBuffer(), 0, (int)ms.Length);
+        }
+
+        public static string DESDecrypt(string data, string key, string iv)
+        {
+            byte[] byKey = System.Text.ASCIIEncoding.UTF8.GetBytes(key);
+            byte[] byIV = System.Text.ASCIIEncoding.UTF8.GetBytes(iv);
+
+            byte[] byEnc;
+            try
+            {
+                byEnc = Convert.FromBase64String(data);
+            }
+            catch
+            {
+                return null;
+            }
+
+            DESCryptoServiceProvider cryptoProvider = new DESCryptoServiceProvider();
+            MemoryStream ms = new MemoryStream(byEnc);
+            CryptoStream cst = new CryptoStream(ms, cryptoProvider.CreateDecryptor(byKey, byIV), CryptoStreamMode.Read);
+            StreamReader sr = new StreamReader(cst, System.Text.ASCIIEncoding.UTF8);
+            return sr.ReadToEnd();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace Utils.MVVM
+{
+    public class EventToCommand
+    {
+    }
+}
