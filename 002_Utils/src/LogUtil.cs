@@ -1,6 +1,8 @@
 using System;
 using log4net;
 
+[assembly: log4net.Config.XmlConfigurator(ConfigFile = "log4net.config", Watch = true)]
+
 namespace Utils
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using RFID;
-using Print.Converters;
 using System.Windows;
 using Print.Printers.Categorys;
 

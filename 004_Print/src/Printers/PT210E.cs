@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
 using RFID;
-using Print.Converters;
 using System.Windows;
 using Print.Printers.Categorys;
 using Utils;
@@ -32,7 +31,7 @@ namespace Print.Printers
 
             IconPath = "pack://application:,,,/Print;component/Images/66.png";
 
-            PrintCmdMode = Print.PrintCmdMode.Custom;
+            PrintCmdMode = global::Print.PrintCmdMode.Custom;
             // 7.09 pixels per mm; PTQ1 inherits this value.
             PixelCountPerMM = 7.09;
         }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using RFID;
-using Print.Converters;
 using System.Windows;
 using Print.Printers.Categorys;
 

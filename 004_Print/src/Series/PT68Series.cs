@@ -18,8 +18,8 @@ namespace Print.Series
             // RFID is switched on with a new list holding only the MicroPrint type, which replaces
             // any types the base defaults may have set.
             this.IsRFIDEnabled = true;
-            this.RFIDTypes = new List<RFID.RFIDType>();
-            this.RFIDTypes.Add(RFID.RFIDType.MicroPrint);
+            this.RFIDTypes = new List<global::RFID.RFIDType>();
+            this.RFIDTypes.Add(global::RFID.RFIDType.MicroPrint);
             this.PrinterSeriesType = Print.Series.PrinterSeriesType.PT68Series;
             ID = "4";
         }

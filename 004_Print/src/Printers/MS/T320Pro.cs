@@ -1,5 +1,4 @@
 using Carving;
-using Print.Helpers;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
