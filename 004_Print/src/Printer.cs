@@ -331,6 +331,7 @@ namespace Print
             printItem.Image = bitmap;
 
             var task = new PrintTask();
+            task.PrintCount = 1;
             task.SelectedPrinter = this;
             task.PrintItem = printItem;
             this.AddPrintTask(task);

@@ -148,7 +148,7 @@ namespace Print.Printers.Categorys
 
             if (printItem.Image != null)
             {
-                if (printItem.ColorInfos != null && printItem.ColorInfos.Count > 0) //单颜色打印的情况下才设置最新的参数
+                if (printItem.ColorInfos == null || printItem.ColorInfos.Count == 0) //单颜色打印的情况下才设置最新的参数
                 {
                     var cmdData = GetPrintCmdBytes(printItem);
                     // The reply is only logged, and only when carving follows.

@@ -34,6 +34,7 @@ namespace Print.Printers.Categorys
         public override PrintItem GetActualPrintItem(PrintItem printItem)
         {
             var maxItem = new PrintItem();
+            maxItem.Image = new Bitmap(printItem.Image);
             maxItem.Density = printItem.Density;
             maxItem.Speed = printItem.Speed;
             maxItem.PagerGapType = printItem.PagerGapType;
@@ -74,7 +75,7 @@ namespace Print.Printers.Categorys
                 int marginLeft = 0;
                 int marginTop = 0;
 
-                maxItem.Image = Utils.ImageUtil.ResizeAndTranslate(printItem.Image, width, height, marginLeft, marginTop);
+                maxItem.Image = Utils.ImageUtil.ResizeAndTranslate(maxItem.Image, width, height, marginLeft, marginTop);
             }
             return maxItem;
         }
