@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using USB;
 using Utils;
 
@@ -118,9 +119,19 @@ namespace Print
         /// </summary>
         private static IPrinter CreatePrinter(string model, string vPath)
         {
-            var types = typeof(Printer).Assembly.GetTypes().Where(t => !t.IsAbstract && typeof(Printer).IsAssignableFrom(t)
-                && t.Namespace != null && t.Namespace.StartsWith("Print.Printers") && t.GetConstructor(new[] { typeof(string) }) != null);
-            foreach (var type in types)
+            Type[] types;
+            try
+            {
+                types = typeof(Printer).Assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException ex)
+            {
+                // 缺少WPF时（非Windows）部分类型无法加载
+                types = ex.Types;
+            }
+            var printerTypes = types.Where(t => t != null && t.Namespace != null && t.Namespace.StartsWith("Print.Printers")
+                && !t.IsAbstract && typeof(Printer).IsAssignableFrom(t) && t.GetConstructor(new[] { typeof(string) }) != null);
+            foreach (var type in printerTypes)
             {
                 var printer = (Printer)Activator.CreateInstance(type, vPath);
                 if (printer.Name == model)
