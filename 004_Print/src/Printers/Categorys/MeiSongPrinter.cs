@@ -328,9 +328,10 @@ namespace Print.Printers.Categorys
 					for (int k = 0; k < size2 && currX < bmp.Width; k++)
 					{
 						currX++;
-						int r = ptr[currIndex];
+						// Format24bppRgb memory holds blue, green, red in that order.
+						int b = ptr[currIndex];
 						int g = ptr[currIndex + 1];
-						int b = ptr[currIndex + 2];
+						int r = ptr[currIndex + 2];
 						// A dot is printed only on an exact match of all three bytes. Every other
 						// pixel stays blank.
 						if (r == targetColor.R && g == targetColor.G && b == targetColor.B)
