@@ -17,15 +17,9 @@ namespace Tests.Print
         /// <summary>
         /// 40 × 30 mm at 8 dots/mm, white with rows 100 to 109 black.
         /// </summary>
-        internal static Bitmap MakeLabel(int width = 320, int height = 240)
+        internal static Bitmap MakeLabel()
         {
-            var bitmap = new Bitmap(width, height);
-            using (var g = Graphics.FromImage(bitmap))
-            {
-                g.Clear(Color.White);
-                g.FillRectangle(Brushes.Black, 0, 100, width, 10);
-            }
-            return bitmap;
+            return Images.Make(320, 240, new Rectangle(0, 100, 320, 10));
         }
 
         [Fact]

@@ -1,0 +1,95 @@
+#if NET
+using System.Collections.Generic;
+using System.Drawing;
+using System.Threading;
+using Print;
+using Print.Printers;
+using USB;
+using Xunit;
+
+namespace Tests.Print
+{
+    /// <summary>
+    /// Job 19: print an item through the task queue.
+    /// </summary>
+    public class PrintTaskTests
+    {
+        class FakePT50DC : PT50DC
+        {
+            public readonly FakeUsbDevice Device = new FakeUsbDevice { Reply = q => q[0] == 0x1B && q[1] == 0x76 ? new byte[] { 0 } : null };
+            public FakePT50DC() : base("fake") { }
+            protected override IUsbDevice CreateUsbDevice() { return Device; }
+        }
+
+        static readonly byte[] LabelHeader = { 0x1D, 0x4C };
+
+        static PrintItem MakeItem()
+        {
+            return new PrintItem { Width = 40, Height = 30, Density = 6, Speed = 3, PagerGapType = PaperGapType.Gap, Image = PrintImageTests.MakeLabel() };
+        }
+
+        [Fact]
+        public void PrintsEachPageOfTheRangeWithItsCopies()
+        {
+            var printer = new FakePT50DC();
+            var item = MakeItem();
+            item.Image = null;
+            item.StartPageNumber = 1;
+            item.EndPageNumber = 2;
+            var pages = new List<int>();
+            var progress = new List<int>();
+            var pageEvents = new List<int>();
+            var task = printer.CreatePrintTask(item, 2);
+            task.GetPrintImageHandler = page => { pages.Add(page); return PrintImageTests.MakeLabel(); };
+            task.ProgressChanged += (t, count) => progress.Add(count);
+            task.PageNumberChanged += (t, page) => pageEvents.Add(page);
+                        printer.Do(task);
+            StandInPrinter.WaitForEnd(task);
+
+            Assert.Equal(PrintTaskState.Completed, task.State);
+            Assert.Equal(new[] { 1, 2 }, pages);
+            Assert.Equal(new[] { 1, 2, 3, 4 }, progress);
+            Assert.Equal(new[] { 2, 3 }, pageEvents);
+            Assert.Equal(4, printer.Device.StartingWith(LabelHeader).Count);
+            Assert.Equal(PrinterState.Idle, printer.State);
+        }
+
+        [Fact]
+        public void CancelTakesEffectBetweenCopies()
+        {
+            var printer = new FakePT50DC();
+            PrintTask task = null;
+            printer.Device.OnWrite = data => { if (data[0] == 0x1D && data[1] == 0x4C) task.Cancel(); };
+            task = printer.CreatePrintTask(MakeItem(), 3);
+            printer.Do(task);
+            StandInPrinter.WaitForEnd(task);
+            Thread.Sleep(300);
+
+            Assert.Equal(PrintTaskState.Canceled, task.State);
+            Assert.Single(printer.Device.StartingWith(LabelHeader));
+        }
+
+        [Fact]
+        public void ContinueTaskQueuesAWaitingTaskAndTheNextWaitingTaskStartsWhenOneEnds()
+        {
+            var printer = new FakePT50DC();
+            var gate = new ManualResetEventSlim();
+            printer.Device.OnWrite = data => { if (data[0] == 0x1D && data[1] == 0x4C) gate.Wait(10000); };
+            var first = printer.Print(MakeItem(), 1);
+            var second = printer.CreatePrintTask(MakeItem(), 1);
+            printer.ContinueTask(second);
+            Assert.Equal(PrintTaskState.Printing, first.State);
+            Assert.Equal(PrintTaskState.Waiting, second.State);
+            Assert.Same(first, printer.CurrentPrintTask);
+
+            gate.Set();
+            StandInPrinter.WaitForEnd(first);
+            Thread.Sleep(100);
+            StandInPrinter.WaitForEnd(second);
+            Assert.Equal(PrintTaskState.Completed, first.State);
+            Assert.Equal(PrintTaskState.Completed, second.State);
+            Assert.Equal(2, printer.Device.StartingWith(LabelHeader).Count);
+        }
+    }
+}
+#endif
