@@ -31,6 +31,11 @@ namespace Print.Printers.IPRT
 
         private static readonly string GetStateCommand = "READSTA \r\n";
 
+        public override PrinterError? GetLastError()
+        {
+            return LastError;
+        }
+
 
         /// <summary>
         /// Only a BUSY reply keeps polling, every 100 ms. Any other reply, or no reply at all,
