@@ -793,7 +793,10 @@ namespace Print
                 nextPrintTask = this.PrintTaskList.FirstOrDefault(t => t.State == PrintTaskState.Waiting);
             }
             if (nextPrintTask != null)
+            {
+                CurrentPrintTask = nextPrintTask;
                 ExecutePrintTask(nextPrintTask);
+            }
         }
         #endregion
 

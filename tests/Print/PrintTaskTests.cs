@@ -73,7 +73,7 @@ namespace Tests.Print
         public void ContinueTaskQueuesAWaitingTaskAndTheNextWaitingTaskStartsWhenOneEnds()
         {
             var printer = new FakePT50DC();
-            var gate = new ManualResetEventSlim();
+            var gate = new SemaphoreSlim(0);
             printer.Device.OnWrite = data => { if (data[0] == 0x1D && data[1] == 0x4C) gate.Wait(10000); };
             var first = printer.Print(MakeItem(), 1);
             var second = printer.CreatePrintTask(MakeItem(), 1);
@@ -82,13 +82,23 @@ namespace Tests.Print
             Assert.Equal(PrintTaskState.Waiting, second.State);
             Assert.Same(first, printer.CurrentPrintTask);
 
-            gate.Set();
+            gate.Release();
             StandInPrinter.WaitForEnd(first);
-            Thread.Sleep(100);
+            Thread.Sleep(300);
+            // The next task is the current one while it prints, so a third one waits for it.
+            Assert.Equal(PrintTaskState.Printing, second.State);
+            Assert.Same(second, printer.CurrentPrintTask);
+            var third = printer.Print(MakeItem(), 1);
+            Assert.Equal(PrintTaskState.Waiting, third.State);
+
+            gate.Release(2);
             StandInPrinter.WaitForEnd(second);
+            Thread.Sleep(300);
+            StandInPrinter.WaitForEnd(third);
             Assert.Equal(PrintTaskState.Completed, first.State);
             Assert.Equal(PrintTaskState.Completed, second.State);
-            Assert.Equal(2, printer.Device.StartingWith(LabelHeader).Count);
+            Assert.Equal(PrintTaskState.Completed, third.State);
+            Assert.Equal(3, printer.Device.StartingWith(LabelHeader).Count);
         }
     }
 }
