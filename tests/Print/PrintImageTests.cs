@@ -28,9 +28,7 @@ namespace Tests.Print
             using (var standIn = new StandInPrinter("PT-50DC"))
             {
                 var printer = new PT50DC(standIn.DevicePath);
-                var progress = new List<int>();
                 var task = printer.Print(MakeLabel(), 40, 30, 6, 3, PaperGapType.Gap);
-                task.ProgressChanged += (t, count) => progress.Add(count);
                 StandInPrinter.WaitForEnd(task);
 
                 Assert.Equal(PrintTaskState.Completed, task.State);

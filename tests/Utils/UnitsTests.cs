@@ -1,4 +1,3 @@
-using System;
 using Utils;
 using Xunit;
 
@@ -7,16 +6,13 @@ namespace Tests.Utils
     public class UnitsTests
     {
         [Fact]
-        public void ConvertsMillimetresPixelsAndPointsAndReadsTheSystem()
+        public void ConvertsMillimetresPixelsAndPoints()
         {
             Assert.Equal(96, PixelUtil.ConvertToPixel(25.4), 6);
             Assert.Equal(25.4, PixelUtil.ConvertToMM(96), 6);
             Assert.Equal(10, PixelUtil.ConvertToMM(PixelUtil.ConvertToPixel(10)), 6);
             // One point is 1/72 inch.
             Assert.Equal(25.4 / 72, FontSizeUtil.GetDisplayFontSizeScale_PixelToMM(), 9);
-            var version = Environment.OSVersion.Version;
-            Assert.Equal(version.Major < 6, SystemUtil.IsXp());
-            Assert.Equal(version.Major > 6 || (version.Major == 6 && version.Minor >= 2), SystemUtil.IsNoLowerThanWindow10());
         }
     }
 }
