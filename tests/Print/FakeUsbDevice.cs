@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Print.Printers;
 using USB;
 
 namespace Tests.Print
@@ -46,5 +47,15 @@ namespace Tests.Print
         {
             return query => answers.Where(a => a.Key.SequenceEqual(query)).Select(a => a.Value).FirstOrDefault();
         }
+    }
+
+    /// <summary>
+    /// A PT-50DC on a FakeUsbDevice.
+    /// </summary>
+    class FakePT50DC : PT50DC
+    {
+        public readonly FakeUsbDevice Device = new FakeUsbDevice();
+        public FakePT50DC() : base("fake") { }
+        protected override IUsbDevice CreateUsbDevice() { return Device; }
     }
 }

@@ -1,10 +1,9 @@
 #if NET
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Threading;
 using Print;
-using Print.Printers;
-using USB;
 using Xunit;
 
 namespace Tests.Print
@@ -14,12 +13,7 @@ namespace Tests.Print
     /// </summary>
     public class PrintTaskTests
     {
-        class FakePT50DC : PT50DC
-        {
-            public readonly FakeUsbDevice Device = new FakeUsbDevice { Reply = q => q[0] == 0x1B && q[1] == 0x76 ? new byte[] { 0 } : null };
-            public FakePT50DC() : base("fake") { }
-            protected override IUsbDevice CreateUsbDevice() { return Device; }
-        }
+        static readonly Func<byte[], byte[]> Ready = q => q[0] == 0x1B && q[1] == 0x76 ? new byte[] { 0 } : null;
 
         static readonly byte[] LabelHeader = { 0x1D, 0x4C };
 
@@ -31,7 +25,7 @@ namespace Tests.Print
         [Fact]
         public void PrintsEachPageOfTheRangeWithItsCopies()
         {
-            var printer = new FakePT50DC();
+            var printer = new FakePT50DC { Device = { Reply = Ready } };
             var item = MakeItem();
             item.Image = null;
             item.StartPageNumber = 1;
@@ -57,7 +51,7 @@ namespace Tests.Print
         [Fact]
         public void CancelTakesEffectBetweenCopies()
         {
-            var printer = new FakePT50DC();
+            var printer = new FakePT50DC { Device = { Reply = Ready } };
             PrintTask task = null;
             printer.Device.OnWrite = data => { if (data[0] == 0x1D && data[1] == 0x4C) task.Cancel(); };
             task = printer.CreatePrintTask(MakeItem(), 3);
@@ -72,7 +66,7 @@ namespace Tests.Print
         [Fact]
         public void ContinueTaskQueuesAWaitingTaskAndTheNextWaitingTaskStartsWhenOneEnds()
         {
-            var printer = new FakePT50DC();
+            var printer = new FakePT50DC { Device = { Reply = Ready } };
             var gate = new SemaphoreSlim(0);
             printer.Device.OnWrite = data => { if (data[0] == 0x1D && data[1] == 0x4C) gate.Wait(10000); };
             var first = printer.Print(MakeItem(), 1);

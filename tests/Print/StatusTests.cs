@@ -15,13 +15,6 @@ namespace Tests.Print
     /// </summary>
     public class StatusTests
     {
-        class FakePT50DC : PT50DC
-        {
-            public readonly FakeUsbDevice Device = new FakeUsbDevice();
-            public FakePT50DC() : base("fake") { }
-            protected override IUsbDevice CreateUsbDevice() { return Device; }
-        }
-
         class FakeTSPL : TSPLPrinter
         {
             public readonly FakeUsbDevice Device = new FakeUsbDevice();
