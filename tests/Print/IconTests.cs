@@ -1,3 +1,4 @@
+#if NET // Mono: GetTypes before PrintTask is loaded marks it broken for the rest of the run (UIElement is missing)
 using System;
 using System.Linq;
 using System.Reflection;
@@ -20,7 +21,7 @@ namespace Tests.Print
             var resources = new ResourceManager("Print.g", assembly);
             Type[] all;
             try { all = assembly.GetTypes(); }
-            catch (ReflectionTypeLoadException e) { all = e.Types; } // .NET: the types that need WPF do not load
+            catch (ReflectionTypeLoadException e) { all = e.Types; } // the types that need WPF do not load
             var types = all.Where(t => t != null && !t.IsAbstract
                 && (t.IsSubclassOf(typeof(Printer)) || t.IsSubclassOf(typeof(PrinterSeries)))).ToList();
             Assert.Contains(typeof(global::Print.Printers.PT50DC), types);
@@ -41,3 +42,4 @@ namespace Tests.Print
         }
     }
 }
+#endif
