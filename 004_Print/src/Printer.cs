@@ -453,9 +453,11 @@ namespace Print
 
             // All four arguments are in pixels.
             var bitmap = ImageUtil.ResizeAndTranslate(result.Image, needPaintWidth, needPaintHeight, startPaintX, startPaintY);
+            result.Image.Dispose();
 
             // Paper type comes from the source item; the margin is the one copied into result.
             result.Image = CutNoPrintArea(bitmap, printItem.PagerGapType, result.MarginLeft);
+            bitmap.Dispose();
             return result;
         }
 
@@ -640,7 +642,7 @@ namespace Print
         /// </summary>
         protected virtual void ExecutePrintTask(PrintTask printTask)
         {
-            PrintTaskList.Remove(printTask);
+            lock (_objectForLockTaskList) PrintTaskList.Remove(printTask);
 			printTask.State = PrintTaskState.Printing;
             this.State = PrinterState.Printing;
             _printTaskThread = new Thread(() =>
@@ -648,8 +650,8 @@ namespace Print
                 try
                 {
                     // Running total passed to UpdateProgress. With a range it restarts as
-                    // PrintedCount * pages + (CurrentPageNumber - 1); example: pages 2..4,
-                    // PrintedCount 1, CurrentPageNumber 3 gives 1 * 3 + 2 = 5.
+                    // (CurrentPageNumber - StartPageNumber) * PrintCount + PrintedCount; example:
+                    // pages 2..4, 2 copies, PrintedCount 1, CurrentPageNumber 3 gives 1 * 2 + 1 = 3.
                     int printedCount = printTask.PrintedCount;
                     this.Initalize(1);
                     this.OnPrintTaskBegin(printTask);
@@ -659,6 +661,7 @@ namespace Print
                     {
                         printTask.PrinterError = this.GetLastError();
                         printTask.State = PrintTaskState.Fault;
+                        OnPrintTaskCompleted(printTask);
                         return;
                     }
                     // Without a range there is one pass over page 1. A CurrentPageNumber past the
@@ -669,7 +672,7 @@ namespace Print
                     {
                         startPageNumber = printTask.PrintItem.StartPageNumber.Value;
                         endPageNumber = printTask.PrintItem.EndPageNumber.Value;
-                        printedCount = printTask.PrintedCount * (endPageNumber - startPageNumber + 1) + (printTask.CurrentPageNumber - 1);
+                        printedCount = (printTask.CurrentPageNumber - startPageNumber) * printTask.PrintCount + printTask.PrintedCount;
                     }
 
                     // Starts from CurrentPageNumber so a resumed task skips finished pages.
@@ -731,6 +734,7 @@ namespace Print
                             {
                                 printTask.PrinterError = this.GetLastError();
                                 printTask.State = PrintTaskState.Fault;
+                                OnPrintTaskCompleted(printTask);
                                 return;
                             }
                             // Counted only after readiness is confirmed, so a resume repeats a

@@ -94,6 +94,29 @@ namespace Tests.Print
             Assert.Equal(PrintTaskState.Completed, third.State);
             Assert.Equal(3, printer.Device.StartingWith(LabelHeader).Count);
         }
+
+        [Fact]
+        public void ATaskThatFaultsAfterACopyOrBeforeItsFirstStillStartsTheNextWaitingTask()
+        {
+            var printer = new FakePT50DC { Device = { Reply = Ready } };
+            var gate = new SemaphoreSlim(0);
+            printer.Device.OnWrite = data => { if (data[0] == 0x1D && data[1] == 0x4C) gate.Wait(10000); };
+            var first = printer.Print(MakeItem(), 1);
+            var second = printer.Print(MakeItem(), 1);
+            // From now on the printer reports an engine error: the first task after its copy, the second before it.
+            printer.Device.Reply = q => new byte[] { 0x10 };
+            gate.Release();
+            StandInPrinter.WaitForEnd(first);
+            StandInPrinter.WaitForEnd(second);
+            Thread.Sleep(300);
+
+            Assert.Equal(PrintTaskState.Fault, first.State);
+            Assert.Equal(PrintTaskState.Fault, second.State);
+            Assert.Equal(PrinterError.PrinterEngineError, second.PrinterError);
+            Assert.Single(printer.Device.StartingWith(LabelHeader));
+            Assert.Equal(PrinterState.Idle, printer.State);
+            Assert.Null(printer.CurrentPrintTask);
+        }
     }
 }
 #endif
