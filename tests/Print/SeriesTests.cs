@@ -26,6 +26,7 @@ namespace Tests.Print
             Assert.Equal(new[] { "80DC", "82DC", "112DC" }, new PT80Series().GetPrinters());
             Assert.Equal(new[] { "PT801" }, new PT801Series().GetPrinters());
             Assert.Equal(9, new PT210Series().MaxPrintWidth);
+            Assert.Equal(new[] { "210E" }, new PT210Series().GetPrinters());
 
             var pt68 = new PT68Series();
             Assert.True(pt68.IsRFIDEnabled);

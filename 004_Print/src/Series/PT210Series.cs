@@ -27,12 +27,9 @@ namespace Print.Series
             ID = "6";
         }
 
-        /// <summary>
-        /// Same names as PT50Series.
-        /// </summary>
         public override List<string> GetPrinters()
         {
-            return new List<string> { "50DC", "55C" };
+            return new List<string> { "210E" };
         }
     }
 }
