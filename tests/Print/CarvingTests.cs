@@ -1,6 +1,8 @@
 #if NETFRAMEWORK
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
+using System.Threading;
 using Carving;
 using Carving.Models;
 using Print.Printers.MS;
@@ -69,6 +71,18 @@ namespace Tests.Print
             };
             var code = new FakePTM300HC().GetCarvingCmd(info, 7000);
             Assert.Contains(Lines("G1 F7000", "M5", "G1 X115.0000 Y2.0000", "M3", "G1 X115.0000 Y42.0000", "M5").Replace("\r\n", System.Environment.NewLine), code);
+
+            // A culture with a decimal comma writes the same G-code.
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(code, new FakePTM300HC().GetCarvingCmd(info, 7000));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
     }
 }

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Windows;
@@ -515,7 +516,7 @@ namespace Print.Printers.Categorys
                 // there.
                 sb.AppendLine("M5");
                 var firstPoint = path.First();
-                sb.AppendLine(string.Format("G1 X{0} Y{1}", firstPoint.X.ToString( "0.0000"), firstPoint.Y.ToString("0.0000")));
+                sb.AppendLine(string.Format("G1 X{0} Y{1}", firstPoint.X.ToString("0.0000", CultureInfo.InvariantCulture), firstPoint.Y.ToString("0.0000", CultureInfo.InvariantCulture)));
                 sb.AppendLine("M3");
                 CarvingPoint prevPoint = firstPoint;
                 for (int i = 1; i < path.Count; i++)
@@ -526,7 +527,7 @@ namespace Print.Printers.Categorys
                         CircleCarvingPoint circlePoint = point as CircleCarvingPoint;
                         var x = circlePoint.CenterX;
                         var y = circlePoint.CenterY;
-                        sb.AppendLine(string.Format("G2 X{0} Y{1} I{2}J{3}", circlePoint.X.ToString( "0.0000"), circlePoint.Y.ToString("0.0000"), x.ToString( "0.0000"), y.ToString( "0.0000")));
+                        sb.AppendLine(string.Format("G2 X{0} Y{1} I{2}J{3}", circlePoint.X.ToString("0.0000", CultureInfo.InvariantCulture), circlePoint.Y.ToString("0.0000", CultureInfo.InvariantCulture), x.ToString("0.0000", CultureInfo.InvariantCulture), y.ToString("0.0000", CultureInfo.InvariantCulture)));
                     }
                     else if (point is ArcCarvingPoint)//圆弧刀（Arc）
                    
@@ -535,12 +536,12 @@ namespace Print.Printers.Categorys
 
                         // A negative R makes G2 take the larger of the two possible arcs.
                         var r = arcPoint.IsLargeArc ? -arcPoint.Raidus : arcPoint.Raidus;   //如果是大弧则半径为负数
-                        sb.AppendLine(string.Format("G2 X{0} Y{1} R{2}", arcPoint.X.ToString("0.0000"), arcPoint.Y.ToString("0.0000"), r.ToString("0.0000")));
+                        sb.AppendLine(string.Format("G2 X{0} Y{1} R{2}", arcPoint.X.ToString("0.0000", CultureInfo.InvariantCulture), arcPoint.Y.ToString("0.0000", CultureInfo.InvariantCulture), r.ToString("0.0000", CultureInfo.InvariantCulture)));
                     }
  
                     else
                     {
-                        sb.AppendLine(string.Format("G1 X{0} Y{1}", point.X.ToString( "0.0000"), point.Y.ToString( "0.0000")));
+                        sb.AppendLine(string.Format("G1 X{0} Y{1}", point.X.ToString("0.0000", CultureInfo.InvariantCulture), point.Y.ToString("0.0000", CultureInfo.InvariantCulture)));
                     }
                     prevPoint = point;
 
