@@ -84,7 +84,7 @@ namespace Tests.Print
                 Assert.Equal(pair.Value, printer.GetLastError());
             }
             var paused = new FakeTSPL();
-            paused.Device.Reply = q => new byte[] { 0x10 };
+            paused.Device.Reply = InTurn(new byte[] { 0x10 }, new byte[] { 0x00 });
             Assert.True(paused.WaitForPrinterReady());
             Assert.Equal(PrinterError.NoError, paused.GetLastError());
         }

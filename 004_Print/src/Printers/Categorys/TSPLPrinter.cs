@@ -15,8 +15,8 @@ namespace Print.Printers.Categorys
     public class TSPLPrinter : USBPrinter
     {
         /// <summary>
-        /// Last non-busy error state read in WaitForPrinterReady. It stays Normal until such a
-        /// state is read.
+        /// Last non-busy state read in WaitForPrinterReady: an error state, or Normal once the
+        /// printer reports ready.
         /// </summary>
         TSPLPrinterState _state = TSPLPrinterState.Normal;
 
@@ -99,12 +99,12 @@ namespace Print.Printers.Categorys
             var cmd = string.Format(
              "SIZE {0} mm,{1} mm\r\n" +
              "DIRECTION 0,0\r\n" +
-             "SET GAP ON\r\n" +
+             "SET GAP {8}\r\n" +
              "CLS\r\n" +
              "SPEED {6}\r\n" +
              "DENSITY {7}\r\n" +
              "BITMAP {2},{3},{4},{5},0,",
-                    labelLength, gapLabelLength, x, y, labelWidth,length,speed,density);
+                    labelLength, gapLabelLength, x, y, labelWidth,length,speed,density, gapType == PaperGapType.None ? "OFF" : "ON");
 
             return cmd;
         }
@@ -232,8 +232,9 @@ namespace Print.Printers.Categorys
         #endregion
 
         /// <summary>
-        /// A one-byte status of 0 returns true. Any other value except 0x10 and 0x20 is stored in
-        /// _state and returns false. 0x10, 0x20 and replies of any other length also end with true.
+        /// A one-byte status of 0 sets _state back to Normal and returns true. Any other value
+        /// except 0x10 and 0x20 is stored in _state and returns false. 0x10 and 0x20 poll again
+        /// every 30 ms until timeOut, then return true; replies of any other length return true.
         /// </summary>
         public override bool WaitForPrinterReady(int timeOut = 60000)
         {
@@ -246,6 +247,7 @@ namespace Print.Printers.Categorys
                     byte stateByte = data[0];
                     if (stateByte == 0)
                     {
+                        _state = TSPLPrinterState.Normal;
                         return true;
                     }
                     else if (stateByte != 0x10 && stateByte != 0x20)
@@ -261,7 +263,6 @@ namespace Print.Printers.Categorys
                 }
                 Thread.Sleep(30);
                 t += 30;
-                return true;
             }
 
             return true;
