@@ -129,11 +129,12 @@ namespace Carving
             {
                 CarvingPoint movePoint = new CarvingPoint();
                 var carvingPath = new List<CarvingPoint>();
-                // The start point is the circle's leftmost point. Only Left and Top are added
-                // here; RotateAngle is not applied. For example, centre (50,30), radius 10 and
-                // Left = Top = 5 give (45,35).
-                movePoint.X = Left + ellipseGeometry.Center.X - ellipseGeometry.RadiusX;
-                movePoint.Y = Top + ellipseGeometry.Center.Y;
+                // The start point is the leftmost point of the circle whose centre is turned and
+                // offset as every other point is. For example, centre (50,30), radius 10, no
+                // rotation and Left = Top = 5 give (45,35).
+                var center = ToCarvingPoint(ellipseGeometry.Center);
+                movePoint.X = center.X - ellipseGeometry.RadiusX;
+                movePoint.Y = center.Y;
                 carvingPath.Add(movePoint);
 
                 CircleCarvingPoint p = new CircleCarvingPoint();
