@@ -123,10 +123,11 @@ namespace Utils
         public static List<string> GetSheets(string filePath)
         {
             List<string> sheets = new List<string>();
+            FileStream fileStream = null;
             try
             {
                 //创建文件读取流
-                FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 //根据文件格式判断对应的excel类型
                 IWorkbook workbook = Open(filePath, fileStream);
                 //提取excel中的所有的工作表
@@ -140,6 +141,13 @@ namespace Utils
             catch (Exception ex)
             {
                 LogUtil.Log(ex);
+            }
+            finally
+            {
+                if (fileStream != null)
+                {
+                    fileStream.Dispose();
+                }
             }
             return sheets;
         }
@@ -165,6 +173,7 @@ namespace Utils
                 }
                 catch (Exception ex)
                 {
+                    fs.Position = 0;
                     workbook = new HSSFWorkbook(fs);
                 }
             }
@@ -176,6 +185,7 @@ namespace Utils
                 }
                 catch (Exception ex)
                 {
+                    fs.Position = 0;
                     workbook = new XSSFWorkbook(fs);
                 }
             }
@@ -196,6 +206,14 @@ namespace Utils
                     case CellType.Formula:
                         try
                         {
+                            // A formula's cached result is read as its own type.
+                            switch (cell.CachedFormulaResultType)
+                            {
+                                case CellType.Numeric:
+                                    return cell.NumericCellValue.ToString();
+                                case CellType.Boolean:
+                                    return cell.BooleanCellValue.ToString();
+                            }
                             return cell.StringCellValue;
                         }
                         catch (Exception ex)
@@ -261,16 +279,16 @@ namespace Utils
                     {   //获取excel表格的行数
                         rowCount = ISheet.LastRowNum;
                         //判断规定的excel工作簿是否为空
-                        if (rowCount > 0)
+                        if (ISheet.PhysicalNumberOfRows > 0)
                         {
                             //取第一行数据
-                            IRow = ISheet.GetRow(0);
+                            IRow = ISheet.GetRow(ISheet.FirstRowNum);
                             //获取每行的列数
                             cellCount = IRow.LastCellNum;
                             //判断为真，设置第一行为列
                             if (isColumnName)
                             {
-                                startRow = 1;
+                                startRow = ISheet.FirstRowNum + 1;
                                 for (int i = IRow.FirstCellNum; i < cellCount; ++i)
                                 {
                                     Cell = IRow.GetCell(i);
@@ -306,8 +324,9 @@ namespace Utils
                                     continue;
                                 }
                                 dataRow = dt.NewRow();
-                                dIndex = IRow.FirstCellNum;
-                                for (int j = IRow.FirstCellNum; j < dt.Columns.Count; j++)
+                                // The cells under the header's columns, which start at cellCount - dt.Columns.Count
+                                dIndex = 0;
+                                for (int j = cellCount - dt.Columns.Count; j < cellCount; j++)
                                 {
                                     if(j < 0)
                                     {
@@ -361,6 +380,9 @@ namespace Utils
                                                 case CellType.String:
                                                     dataRow[dIndex] = Cell.StringCellValue;
                                                     break;
+                                                default:
+                                                    dataRow[dIndex] = GetValue(Cell);
+                                                    break;
                                             }
                                         }
                                         catch (Exception ex)
@@ -379,7 +401,7 @@ namespace Utils
                 }
             }
             //从最后一行开始检查 如果整行都为空  则会删除整行
-            for (int i = dt.Rows.Count - 1; i >= 0; i--)
+            for (int i = dt == null ? -1 : dt.Rows.Count - 1; i >= 0; i--)
             {
                 int tBlank = 0;
                 DataRow dr = dt.Rows[i];
