@@ -15,7 +15,7 @@ namespace Utils
                 string fileType = "." + fileClass; //文件后缀名
                 Process process = Process.GetCurrentProcess();
                 string exePath = AppDomain.CurrentDomain.BaseDirectory + Process.GetCurrentProcess().ProcessName + ".exe";
-                string opencommand = exePath +" %1";
+                string opencommand = "\"" + exePath + "\" \"%1\"";
 
                 RegistryKey classesRoot = Registry.ClassesRoot.OpenSubKey(fileType);
                 if (classesRoot != null)
@@ -26,12 +26,14 @@ namespace Utils
                     {
                         //检测是否已经设置
                         object value = reg.GetValue("");
+                        reg.Close();
                         if (value != null && (value.ToString() == opencommand))
                         {
                             classesRoot.Close();
                             return;
                         }
                     }
+                    classesRoot.Close();
                 }
 
                 //“Windows(R) Administrator or Administrators or TrustedInstaller”
@@ -62,9 +64,11 @@ namespace Utils
                 //打开方式
                 RegistryKey ico = classesRoot.CreateSubKey("DefaultIcon");
                 ico.SetValue("", AppDomain.CurrentDomain.BaseDirectory+ @"Logo.ico");
+                ico.Close();
                 // 注册表创建该文件类型的打开方式的键 "\"%1\""
                 ico = classesRoot.CreateSubKey(@"shell\open\command");
                 ico.SetValue("", opencommand);
+                ico.Close();
 
                 classesRoot.Close();
 

@@ -40,6 +40,7 @@ namespace Utils
             {
                 RegistryKey UserChoice = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Explorer\FileExts\.htm\UserChoice", false);
                 object progId = UserChoice.GetValue("ProgId");
+                UserChoice.Close();
                 key = Registry.ClassesRoot.OpenSubKey(progId + @"\shell\open\command", false);
                 browserPath = key.GetValue(null).ToString().ToLower().Replace("\"".ToLower(), "");
                 if (!browserPath.EndsWith("exe"))
