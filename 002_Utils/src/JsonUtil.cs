@@ -41,7 +41,7 @@ namespace Utils
             try
             {
                 var info = Path.GetDirectoryName(filePath);
-                if (!Directory.Exists(info))
+                if (!string.IsNullOrEmpty(info) && !Directory.Exists(info))
                 {
                     Directory.CreateDirectory(info);
                 }
