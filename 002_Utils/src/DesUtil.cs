@@ -26,18 +26,18 @@ namespace Utils
             byte[] byKey = System.Text.ASCIIEncoding.UTF8.GetBytes(key);
             byte[] byIV = System.Text.ASCIIEncoding.UTF8.GetBytes(iv);
 
-            DESCryptoServiceProvider cryptoProvider = new DESCryptoServiceProvider();
-            int i = cryptoProvider.KeySize;
-            MemoryStream ms = new MemoryStream();
-            CryptoStream cst = new CryptoStream(ms, cryptoProvider.CreateEncryptor(byKey, byIV), CryptoStreamMode.Write);
-
-            StreamWriter sw = new StreamWriter(cst, System.Text.ASCIIEncoding.UTF8);
-
-            sw.Write(data);
-            sw.Flush();
-            cst.FlushFinalBlock();
-            sw.Flush();
-            return Convert.ToBase64String(ms.GetBuffer(), 0, (int)ms.Length);
+            using (DESCryptoServiceProvider cryptoProvider = new DESCryptoServiceProvider())
+            using (MemoryStream ms = new MemoryStream())
+            using (CryptoStream cst = new CryptoStream(ms, cryptoProvider.CreateEncryptor(byKey, byIV), CryptoStreamMode.Write))
+            using (StreamWriter sw = new StreamWriter(cst, System.Text.ASCIIEncoding.UTF8))
+            {
+                int i = cryptoProvider.KeySize;
+                sw.Write(data);
+                sw.Flush();
+                cst.FlushFinalBlock();
+                sw.Flush();
+                return Convert.ToBase64String(ms.GetBuffer(), 0, (int)ms.Length);
+            }
         }
 
         public static string DESDecrypt(string data, string key, string iv)
@@ -55,11 +55,13 @@ namespace Utils
                 return null;
             }
 
-            DESCryptoServiceProvider cryptoProvider = new DESCryptoServiceProvider();
-            MemoryStream ms = new MemoryStream(byEnc);
-            CryptoStream cst = new CryptoStream(ms, cryptoProvider.CreateDecryptor(byKey, byIV), CryptoStreamMode.Read);
-            StreamReader sr = new StreamReader(cst, System.Text.ASCIIEncoding.UTF8);
-            return sr.ReadToEnd();
+            using (DESCryptoServiceProvider cryptoProvider = new DESCryptoServiceProvider())
+            using (MemoryStream ms = new MemoryStream(byEnc))
+            using (CryptoStream cst = new CryptoStream(ms, cryptoProvider.CreateDecryptor(byKey, byIV), CryptoStreamMode.Read))
+            using (StreamReader sr = new StreamReader(cst, System.Text.ASCIIEncoding.UTF8))
+            {
+                return sr.ReadToEnd();
+            }
         }
     }
 }
