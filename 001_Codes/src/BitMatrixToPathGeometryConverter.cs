@@ -51,8 +51,8 @@ namespace Codes
                     // Widen right while the next column holds the start cell and its run reaches
                     // at least as far down.
                     System.Drawing.Point downEnd = GetEdge(pointsMatrix, start, 0, 1);
-                    System.Drawing.Point leftEnd = start;
-                    System.Drawing.Point temp = new System.Drawing.Point(leftEnd.X + 1, leftEnd.Y);
+                    System.Drawing.Point rightEnd = start;
+                    System.Drawing.Point temp = new System.Drawing.Point(rightEnd.X + 1, rightEnd.Y);
                     while (pointsMatrix.ContainsKey(temp.X) && pointsMatrix[temp.X].Contains(temp.Y))
                     {
                         if (GetEdge(pointsMatrix, temp, 0, 1).Y < downEnd.Y)
@@ -60,14 +60,14 @@ namespace Codes
                             break;
                         }
 
-                        leftEnd = temp;
-                        temp = new System.Drawing.Point(leftEnd.X + 1, leftEnd.Y);
+                        rightEnd = temp;
+                        temp = new System.Drawing.Point(rightEnd.X + 1, rightEnd.Y);
                     }
 
-                    var left = (int)start.X;
-                    var top = (int)start.Y;
-                    var right = (int)leftEnd.X;
-                    var bottom = (int)downEnd.Y;
+                    var left = start.X;
+                    var top = start.Y;
+                    var right = rightEnd.X;
+                    var bottom = downEnd.Y;
                     for (int i = left; i <= right; i++)
                     {
                         for (int j = top; j <= bottom; j++)

@@ -81,7 +81,7 @@ namespace Codes.BarCodes
                 ZXing.QrCode.Internal.ErrorCorrectionLevel eccLevel = ZXing.QrCode.Internal.ErrorCorrectionLevel.H;
 
                 Dictionary<EncodeHintType, object> hints = new Dictionary<EncodeHintType, object>();
-                hints.Add(ZXing.EncodeHintType.ERROR_CORRECTION, eccLevel);
+                hints.Add(EncodeHintType.ERROR_CORRECTION, eccLevel);
                 hints.Add(EncodeHintType.MARGIN, 0);
                 hints.Add(EncodeHintType.PURE_BARCODE, true);
 
@@ -111,19 +111,17 @@ namespace Codes.BarCodes
             // The last digit and every second one before it weigh 3, the rest 1. Example: 1234567
             // gives (7+5+3+1)×3 + (6+4+2) = 60, check digit 0. An empty string gives 0; null
             // throws.
-            string weight = content;
-
             //奇数与偶数求法
-            int sum = 0, count = weight.Length;
+            int sum = 0, count = content.Length;
             for (int i = count - 1; i >= 0; i -= 2)
             {
                 // Subtracting 48 ('0') gives the digit's value; any other character lands outside
                 // 0 to 9.
-                var val = weight[i] - 48;
+                var val = content[i] - 48;
 
                 if (val < 0 || val > 9)
                 {
-                    throw new ArgumentException("Contents should only contain digits, but got '" + weight[i] + "'");
+                    throw new ArgumentException("Contents should only contain digits, but got '" + content[i] + "'");
                 }
 
                 sum += val;    //奇数之和
@@ -134,20 +132,18 @@ namespace Codes.BarCodes
 
             for (int i = count - 2; i >= 0; i -= 2)
             {
-                var val = weight[i] - 48;
+                var val = content[i] - 48;
 
                 if (val < 0 || val > 9)
                 {
-                    throw new ArgumentException("Contents should only contain digits, but got '" + weight[i] + "'");
+                    throw new ArgumentException("Contents should only contain digits, but got '" + content[i] + "'");
                 }
 
                 sum += val;    //偶数之和
             }
 
             // This is the amount that lifts sum to the next multiple of 10, e.g. sum 57 gives 3.
-            var ret = (1000 - sum) % 10;       //得出校验位的值
-
-            return ret;
+            return (1000 - sum) % 10;       //得出校验位的值
         }
     }
 }   // end namespace

@@ -17,11 +17,11 @@ namespace Codes.TwoDimensionalCodes
         /// <summary>
         /// 根据编码类型取得字符集
         /// </summary>
-        /// <param name="encoingType"></param>
+        /// <param name="encodingType"></param>
         /// <returns></returns>
-        private static Encoding GetEncoding(TwoDimensionalCodeEncoding encoingType)
+        private static Encoding GetEncoding(TwoDimensionalCodeEncoding encodingType)
         {
-            switch (encoingType)
+            switch (encodingType)
             {
                 case TwoDimensionalCodeEncoding.UTF_8:
 
@@ -50,7 +50,7 @@ namespace Codes.TwoDimensionalCodes
         /// <param name="code"></param>
         /// <param name="width">二维码图象宽度</param>
         /// <returns></returns>
-        public static PathGeometry GetImage(Codes.TwoDimensionalCodes.TwoDimensionalCode code, int width)
+        public static PathGeometry GetImage(TwoDimensionalCode code, int width)
         {
             try
             {
@@ -63,8 +63,6 @@ namespace Codes.TwoDimensionalCodes
 
                 Encoding cSet = GetEncoding(code.Encoding);
 
-                var height = width;
-
                 #region 设置格式
 
                 MultiFormatWriter multiFormatWriter = new MultiFormatWriter();
@@ -75,9 +73,9 @@ namespace Codes.TwoDimensionalCodes
 
                 // Aztec gets no error-correction hint; PDF417 takes the raw Level number, other
                 // formats map Level through ErrorCorrectionLevelEnum.
-                if (code.System != (Codes.TwoDimensionalCodes.TwoDimensionalCodeSystem)BarcodeFormat.AZTEC)
+                if (code.System != (TwoDimensionalCodeSystem)BarcodeFormat.AZTEC)
                 {
-                    if (code.System == Codes.TwoDimensionalCodes.TwoDimensionalCodeSystem.PDF_417)
+                    if (code.System == TwoDimensionalCodeSystem.PDF_417)
                     {
                         hints.Add(EncodeHintType.ERROR_CORRECTION, code.Level);
                     }
@@ -115,7 +113,7 @@ namespace Codes.TwoDimensionalCodes
 
                 // The cast requires TwoDimensionalCodeSystem values to equal ZXing's BarcodeFormat
                 // values.
-                BitMatrix byteMatrix = multiFormatWriter.encode(code.Text, (BarcodeFormat)code.System, width, height, hints);
+                BitMatrix byteMatrix = multiFormatWriter.encode(code.Text, (BarcodeFormat)code.System, width, width, hints);
                 return new BitMatrixToPathGeometryConverter().ToPathGeometry(byteMatrix);
             }
             catch (System.Exception ex)
