@@ -46,7 +46,6 @@ namespace Utils
         {
             try
             {
-                fileName.ToUpper();
                 Cursor cursor = LoadCursor(fileName);
                 if (cursor != null)
                 {

@@ -23,15 +23,14 @@ namespace Utils
 
         public static string DESEncrypt(string data, string key, string iv)
         {
-            byte[] byKey = System.Text.ASCIIEncoding.UTF8.GetBytes(key);
-            byte[] byIV = System.Text.ASCIIEncoding.UTF8.GetBytes(iv);
+            byte[] byKey = Encoding.UTF8.GetBytes(key);
+            byte[] byIV = Encoding.UTF8.GetBytes(iv);
 
             using (DESCryptoServiceProvider cryptoProvider = new DESCryptoServiceProvider())
             using (MemoryStream ms = new MemoryStream())
             using (CryptoStream cst = new CryptoStream(ms, cryptoProvider.CreateEncryptor(byKey, byIV), CryptoStreamMode.Write))
-            using (StreamWriter sw = new StreamWriter(cst, System.Text.ASCIIEncoding.UTF8))
+            using (StreamWriter sw = new StreamWriter(cst, Encoding.UTF8))
             {
-                int i = cryptoProvider.KeySize;
                 sw.Write(data);
                 sw.Flush();
                 cst.FlushFinalBlock();
@@ -42,8 +41,8 @@ namespace Utils
 
         public static string DESDecrypt(string data, string key, string iv)
         {
-            byte[] byKey = System.Text.ASCIIEncoding.UTF8.GetBytes(key);
-            byte[] byIV = System.Text.ASCIIEncoding.UTF8.GetBytes(iv);
+            byte[] byKey = Encoding.UTF8.GetBytes(key);
+            byte[] byIV = Encoding.UTF8.GetBytes(iv);
 
             byte[] byEnc;
             try
@@ -58,7 +57,7 @@ namespace Utils
             using (DESCryptoServiceProvider cryptoProvider = new DESCryptoServiceProvider())
             using (MemoryStream ms = new MemoryStream(byEnc))
             using (CryptoStream cst = new CryptoStream(ms, cryptoProvider.CreateDecryptor(byKey, byIV), CryptoStreamMode.Read))
-            using (StreamReader sr = new StreamReader(cst, System.Text.ASCIIEncoding.UTF8))
+            using (StreamReader sr = new StreamReader(cst, Encoding.UTF8))
             {
                 return sr.ReadToEnd();
             }

@@ -1,5 +1,4 @@
 using NPOI.HSSF.UserModel;
-using NPOI.POIFS.Storage;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
 using System;
@@ -8,7 +7,6 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Text;
-using Utils;
 
 namespace Utils
 {
@@ -21,7 +19,6 @@ namespace Utils
             {
                 return string.Empty;
             }
-            string result = string.Empty;
             row--;
             for (int i = 0; i < dt.Columns.Count; i++)
             {
@@ -30,7 +27,7 @@ namespace Utils
                     return dt.Rows[row][i].ToString();
                 }
             }
-            return result;
+            return string.Empty;
         }
 
         public static List<string> GetColumns(DataTable dt)
@@ -136,7 +133,6 @@ namespace Utils
                 {
                     sheets.Add(workbook.GetSheetName(i));
                 }
-                fileStream.Dispose();
             }
             catch (Exception ex)
             {
@@ -256,10 +252,10 @@ namespace Utils
             //创建文件读取流
             FileStream fileStream = null;
             DataRow dataRow = null;
-            IWorkbook IBook = null;
-            ISheet ISheet = null;
-            IRow IRow = null;
-            ICell Cell = null;
+            IWorkbook workbook = null;
+            ISheet sheet = null;
+            IRow row = null;
+            ICell cell = null;
             int startRow = 0;
             int rowCount = 0;
             int cellCount = 0;
@@ -267,32 +263,32 @@ namespace Utils
             {
                 //获得文件的后缀名
                 //根据文件格式判断对应的excel类型
-                IBook = Open(filePath, fileStream);
+                workbook = Open(filePath, fileStream);
                 //取指定索引的工作表
-                if (IBook != null)
+                if (workbook != null)
                 {
-                    ISheet = IBook.GetSheetAt(sheetsIndex);
+                    sheet = workbook.GetSheetAt(sheetsIndex);
                     //创建一个table表格
-                    dt = new DataTable(ISheet.SheetName);
+                    dt = new DataTable(sheet.SheetName);
                     //判断excel工作簿是否合法
-                    if (ISheet != null)
+                    if (sheet != null)
                     {   //获取excel表格的行数
-                        rowCount = ISheet.LastRowNum;
+                        rowCount = sheet.LastRowNum;
                         //判断规定的excel工作簿是否为空
-                        if (ISheet.PhysicalNumberOfRows > 0)
+                        if (sheet.PhysicalNumberOfRows > 0)
                         {
                             //取第一行数据
-                            IRow = ISheet.GetRow(ISheet.FirstRowNum);
+                            row = sheet.GetRow(sheet.FirstRowNum);
                             //获取每行的列数
-                            cellCount = IRow.LastCellNum;
+                            cellCount = row.LastCellNum;
                             //判断为真，设置第一行为列
                             if (isColumnName)
                             {
-                                startRow = ISheet.FirstRowNum + 1;
-                                for (int i = IRow.FirstCellNum; i < cellCount; ++i)
+                                startRow = sheet.FirstRowNum + 1;
+                                for (int i = row.FirstCellNum; i < cellCount; ++i)
                                 {
-                                    Cell = IRow.GetCell(i);
-                                    string cellValue = GetValue(Cell);
+                                    cell = row.GetCell(i);
+                                    string cellValue = GetValue(cell);
                                     if (string.IsNullOrWhiteSpace(cellValue))
                                     {
                                         cellValue = "column" + (i + 1);
@@ -309,89 +305,89 @@ namespace Utils
                             }
                             else
                             {
-                                for(int i = IRow.FirstCellNum; i < cellCount; ++i)
+                                for(int i = row.FirstCellNum; i < cellCount; ++i)
                                 {
                                     dt.Columns.Add(new DataColumn("column" + (i + 1)));
                                 }
                             }
-                            int dIndex = 0;
+                            int columnIndex = 0;
                             //生成DataTable表
                             for (int i = startRow; i <= rowCount; ++i)
                             {
-                                IRow = ISheet.GetRow(i);
-                                if (IRow == null || IRow.Cells == null || IRow.Cells.Count == 0)
+                                row = sheet.GetRow(i);
+                                if (row == null || row.Cells == null || row.Cells.Count == 0)
                                 {
                                     continue;
                                 }
                                 dataRow = dt.NewRow();
                                 // The cells under the header's columns, which start at cellCount - dt.Columns.Count
-                                dIndex = 0;
+                                columnIndex = 0;
                                 for (int j = cellCount - dt.Columns.Count; j < cellCount; j++)
                                 {
                                     if(j < 0)
                                     {
-                                        dIndex++;
+                                        columnIndex++;
                                         continue;
                                     }
-                                    Cell = IRow.GetCell(j);
-                                    if (Cell == null)
+                                    cell = row.GetCell(j);
+                                    if (cell == null)
                                     {
-                                        dataRow[dIndex] = string.Empty;
+                                        dataRow[columnIndex] = string.Empty;
                                     }
                                     else
                                     {
                                         try
                                         {
-                                            switch (Cell.CellType)
+                                            switch (cell.CellType)
                                             {
                                                 case CellType.Blank:
-                                                    dataRow[dIndex] = string.Empty;
+                                                    dataRow[columnIndex] = string.Empty;
                                                     break;
                                                 case CellType.Numeric:
                                                     //该表格没有类型，有些单元格的值含有小数
-                                                    var FormatI = Cell.CellStyle.DataFormat;
-                                                    switch (FormatI)
+                                                    var dataFormat = cell.CellStyle.DataFormat;
+                                                    switch (dataFormat)
                                                     {
                                                         case 14:
                                                         case 31:
                                                         case 57:
                                                         case 58:
                                                             //自动抓换事件格式
-                                                            dataRow[dIndex] = Cell.DateCellValue;
+                                                            dataRow[columnIndex] = cell.DateCellValue;
                                                             break;
                                                         default:
-                                                            if (FormatI == 176 || FormatI == 2 || FormatI == 186)
+                                                            if (dataFormat == 176 || dataFormat == 2 || dataFormat == 186)
                                                             {
                                                                 //获取单元格设置的小数位数格式
-                                                                string dFormat = Cell.CellStyle.GetDataFormatString().Trim();
+                                                                string dFormat = cell.CellStyle.GetDataFormatString().Trim();
                                                                 if (dFormat.EndsWith("_"))
                                                                 {
                                                                     dFormat = dFormat.Substring(0, dFormat.Length - 1);
                                                                 }
-                                                                dataRow[dIndex] = Cell.NumericCellValue.ToString(dFormat);
+                                                                dataRow[columnIndex] = cell.NumericCellValue.ToString(dFormat);
                                                             }
                                                             else
                                                             {
-                                                                dataRow[dIndex] = Cell.NumericCellValue;
+                                                                dataRow[columnIndex] = cell.NumericCellValue;
                                                             }
                                                             break;
                                                     }
                                                     break;
                                                 case CellType.String:
-                                                    dataRow[dIndex] = Cell.StringCellValue;
+                                                    dataRow[columnIndex] = cell.StringCellValue;
                                                     break;
                                                 default:
-                                                    dataRow[dIndex] = GetValue(Cell);
+                                                    dataRow[columnIndex] = GetValue(cell);
                                                     break;
                                             }
                                         }
                                         catch (Exception ex)
                                         {
                                             LogUtil.Log(ex);
-                                            dataRow[dIndex] = GetValue(Cell);
+                                            dataRow[columnIndex] = GetValue(cell);
                                         }
                                     }
-                                    dIndex++;
+                                    columnIndex++;
                                 }
                                 //添加一行数据
                                 dt.Rows.Add(dataRow);
@@ -403,16 +399,16 @@ namespace Utils
             //从最后一行开始检查 如果整行都为空  则会删除整行
             for (int i = dt == null ? -1 : dt.Rows.Count - 1; i >= 0; i--)
             {
-                int tBlank = 0;
+                int blankCount = 0;
                 DataRow dr = dt.Rows[i];
                 for (int j = 0; j < dt.Columns.Count; j++)
                 {
                     if (string.IsNullOrEmpty(dr[j].ToString()))
                     {
-                        tBlank++;
+                        blankCount++;
                     }
                 }
-                if (tBlank < dt.Columns.Count) // 如果是true则该行不全为空
+                if (blankCount < dt.Columns.Count) // 如果是true则该行不全为空
                 {
                     break;
                 }

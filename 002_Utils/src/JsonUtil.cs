@@ -40,10 +40,10 @@ namespace Utils
         {
             try
             {
-                var info = Path.GetDirectoryName(filePath);
-                if (!string.IsNullOrEmpty(info) && !Directory.Exists(info))
+                var directory = Path.GetDirectoryName(filePath);
+                if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
                 {
-                    Directory.CreateDirectory(info);
+                    Directory.CreateDirectory(directory);
                 }
                 File.WriteAllText(filePath, ToJsonString_IgnoreNull(data), Encoding.UTF8);
             }

@@ -13,7 +13,6 @@ namespace Utils
             try
             {
                 string fileType = "." + fileClass; //文件后缀名
-                Process process = Process.GetCurrentProcess();
                 string exePath = AppDomain.CurrentDomain.BaseDirectory + Process.GetCurrentProcess().ProcessName + ".exe";
                 string opencommand = "\"" + exePath + "\" \"%1\"";
 
@@ -47,7 +46,6 @@ namespace Utils
                 {
                     //不是管理员添加管理员运行权限
                     ProcessStartInfo info = new ProcessStartInfo();
-                    Process p = new Process();
                     info.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
                     info.Verb = "runas";
                     info.FileName = exePath;

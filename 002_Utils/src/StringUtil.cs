@@ -23,7 +23,7 @@ namespace Utils
             char[] chars = str.ToCharArray();
             for (int i = 0; i < chars.Length; i++)
             {
-                if (chars[i] >= (char)0x4e00 && chars[i] <= 0x9fa5)
+                if (chars[i] >= 0x4e00 && chars[i] <= 0x9fa5)
                 {
                     result = true;
                     break;
@@ -42,7 +42,7 @@ namespace Utils
             }
             catch (Exception)
             {
-                return sourceString.Select(c => c.ToString()).ToList(); ;
+                return sourceString.Select(c => c.ToString()).ToList();
             }
         }
     }

@@ -56,8 +56,8 @@ namespace Utils
                 }
             }
 
-            var directorys = directory.GetDirectories();
-            foreach (var item in directorys)
+            var directories = directory.GetDirectories();
+            foreach (var item in directories)
             {
                 ClearTimeOutFiles(item, time);
             }

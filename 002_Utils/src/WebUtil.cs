@@ -24,7 +24,7 @@ namespace Utils
                 {
                     browserPath = DefaultWebBrowserFilePath();
                 }
-                System.Diagnostics.Process.Start(browserPath, url);
+                Process.Start(browserPath, url);
             }
             catch (Exception ex)
             {
@@ -38,11 +38,11 @@ namespace Utils
             RegistryKey key = null;
             try
             {
-                RegistryKey UserChoice = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Explorer\FileExts\.htm\UserChoice", false);
-                object progId = UserChoice.GetValue("ProgId");
-                UserChoice.Close();
+                RegistryKey userChoice = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Explorer\FileExts\.htm\UserChoice", false);
+                object progId = userChoice.GetValue("ProgId");
+                userChoice.Close();
                 key = Registry.ClassesRoot.OpenSubKey(progId + @"\shell\open\command", false);
-                browserPath = key.GetValue(null).ToString().ToLower().Replace("\"".ToLower(), "");
+                browserPath = key.GetValue(null).ToString().ToLower().Replace("\"", "");
                 if (!browserPath.EndsWith("exe"))
                     browserPath = browserPath.Substring(0, browserPath.LastIndexOf(".exe") + 4);
             }
