@@ -323,7 +323,7 @@ namespace Print
         public PrintTask Print(Bitmap bitmap, int width, int height, int density, int speed, PaperGapType paperGapType)
         {
             var printItem = new PrintItem();
-            printItem.Density = density; ;
+            printItem.Density = density;
             printItem.Speed = speed;
             printItem.Width = width;
             printItem.Height = height;
@@ -436,14 +436,14 @@ namespace Print
             {
                 result.Image.RotateFlip(RotateFlipType.Rotate180FlipNone);
             }
-            int startPainPoints = 0;
+            int startPaintPoints = 0;
             // With a right-aligned head the image is pushed right by the unused head width.
             // Example: MaxPrintWidth 52, width 40 gives (52 - 40) * 8 = 96 pixels.
             if (PrintPosition == PrintPosition.Right && result.Width < MaxPrintWidth)
-                startPainPoints = (int)Math.Ceiling((this.MaxPrintWidth - result.Width) * this.PixelCountPerMM);
+                startPaintPoints = (int)Math.Ceiling((this.MaxPrintWidth - result.Width) * this.PixelCountPerMM);
 
             //根据页边距重新调整图片的大小
-            int startPaintX = (int)(startPainPoints + (result.MarginLeft * PixelCountPerMM));
+            int startPaintX = (int)(startPaintPoints + (result.MarginLeft * PixelCountPerMM));
             // X is truncated but Y is rounded up. Example: MarginLeft 1.3 mm gives 96 + 10.4, so X
             // is 106; MarginTop 1.3 mm gives Y 11.
             int startPaintY = (int)Math.Ceiling(result.MarginTop * PixelCountPerMM);
@@ -496,9 +496,8 @@ namespace Print
                 double standardWidthTotal = PixelCountPerMM * MaxPrintWidth;
                 if (needPrintWidth > standardWidthTotal)
                 {
-                    var hh = needPrintWidth;
+                    startX += (needPrintWidth - standardWidthTotal) / 2;
                     needPrintWidth = standardWidthTotal;
-                    startX += (hh - standardWidthTotal) / 2;
                 }
             }
             result = new Bitmap((int)needPrintWidth, (int)needPrintHeight);

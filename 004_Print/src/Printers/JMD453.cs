@@ -27,7 +27,7 @@ namespace Print.Printers
             MaxSpeed = 5;
             MinDensity = 1;
             MaxDensity = 15;
-            PrintCmdMode = global::Print.PrintCmdMode.TSPL;
+            PrintCmdMode = PrintCmdMode.TSPL;
             DefaultMarginLeft = 0;
             DefaultMarginTop = 0;
             DefaultMarginRight = 0;

@@ -31,7 +31,7 @@ namespace Print.Printers
 
             IconPath = "pack://application:,,,/Print;component/Images/66.png";
 
-            PrintCmdMode = global::Print.PrintCmdMode.Custom;
+            PrintCmdMode = PrintCmdMode.Custom;
             // 7.09 pixels per mm; PTQ1 inherits this value.
             PixelCountPerMM = 7.09;
         }
@@ -54,7 +54,7 @@ namespace Print.Printers
             rItem.MarginLeft = item.MarginTop;
             rItem.MarginTop = item.MarginLeft;
             // Rotates a copy so the base item's image stays unrotated.
-            rItem.Image = new Bitmap((Image)item.Image);
+            rItem.Image = new Bitmap(item.Image);
             rItem.Image.RotateFlip(RotateFlipType.Rotate90FlipNone);
             return rItem;
         }
@@ -77,7 +77,7 @@ namespace Print.Printers
             // pixel is tested.
             var bmpData = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 
-            byte* p = (byte*)(void*)bmpData.Scan0;
+            byte* p = (byte*)bmpData.Scan0;
             for (int j = 0; j < bmp.Height; j++)
             {
                 List<byte> displayRow = new List<byte>();
@@ -88,13 +88,11 @@ namespace Print.Printers
                     int sum = 0;
                     for (int ix = 0; ix < 8; ++ix)
                     {
-                        int d1 = p[i];
                         // Values under 150 set a bit, most significant first, so a darker pixel
                         // prints.
-                        if (d1 < 150)
+                        if (p[i] < 150)
                         {
-                            int tsum = intPow[ix];
-                            sum += tsum;
+                            sum += intPow[ix];
                         }
                         i = i + 3;
                     }
@@ -111,49 +109,49 @@ namespace Print.Printers
             GC.WaitForPendingFinalizers();
             GC.Collect();
             var packageInfo = CustomCommandBytes.PackageInfo;
-            var few = bmp.Height;
-            var jfew = 0;
+            var labelLength = bmp.Height;
+            var offset = 0;
             // Height goes low byte first; 300 rows gives 44 and 1.
-            var fewHighByte = few / 256;
-            var fewLowByte = few % 256;
-            var jfewLowByte = jfew % 256;
-            var jfewHighByte = jfew / 256;
+            var labelLengthHighByte = labelLength / 256;
+            var labelLengthLowByte = labelLength % 256;
+            var offsetLowByte = offset % 256;
+            var offsetHighByte = offset / 256;
             var bytesPerRow = lineByteCount;
             var paperType = 0;
-            var copidcount = 1;
+            var copyCount = 1;
             var specialcount = 1;
             // Total bytes of all rows, prefixes included, stored low byte first in slots 9 to 12;
             // 70000 gives 112, 17, 1, 0.
-            var zandsize = rows.Sum(row => row.Count);
-            var computezandsize4 = zandsize / (16 * 16 * 16 * 16 * 16 * 16);
-            var computezandsize3 = (zandsize - computezandsize4 * 16 * 16 * 16 * 16 * 16 * 16) / (16 * 16 * 16 * 16);
-            var computezandsize2 = (zandsize - computezandsize4 * 16 * 16 * 16 * 16 * 16 * 16 - computezandsize3 * 16 * 16 * 16 * 16) / (16 * 16);
-            var computezandsize1 = zandsize % (16 * 16);
-            packageInfo[1] = (byte)fewLowByte;
-            packageInfo[2] = (byte)fewHighByte;
-            packageInfo[3] = (byte)jfewLowByte;
-            packageInfo[4] = (byte)jfewHighByte;
+            var totalSize = rows.Sum(row => row.Count);
+            var totalSizeByte4 = totalSize / (16 * 16 * 16 * 16 * 16 * 16);
+            var totalSizeByte3 = (totalSize - totalSizeByte4 * 16 * 16 * 16 * 16 * 16 * 16) / (16 * 16 * 16 * 16);
+            var totalSizeByte2 = (totalSize - totalSizeByte4 * 16 * 16 * 16 * 16 * 16 * 16 - totalSizeByte3 * 16 * 16 * 16 * 16) / (16 * 16);
+            var totalSizeByte1 = totalSize % (16 * 16);
+            packageInfo[1] = (byte)labelLengthLowByte;
+            packageInfo[2] = (byte)labelLengthHighByte;
+            packageInfo[3] = (byte)offsetLowByte;
+            packageInfo[4] = (byte)offsetHighByte;
             packageInfo[5] = (byte)bytesPerRow;
             packageInfo[6] = (byte)paperType;
-            packageInfo[7] = (byte)copidcount;
+            packageInfo[7] = (byte)copyCount;
             packageInfo[8] = (byte)specialcount;
-            packageInfo[9] = (byte)computezandsize1;
-            packageInfo[10] = (byte)computezandsize2;
-            packageInfo[11] = (byte)computezandsize3;
-            packageInfo[12] = (byte)computezandsize4;
+            packageInfo[9] = (byte)totalSizeByte1;
+            packageInfo[10] = (byte)totalSizeByte2;
+            packageInfo[11] = (byte)totalSizeByte3;
+            packageInfo[12] = (byte)totalSizeByte4;
             rList.Add(packageInfo);
             // A bitmap with no rows throws here, since First needs one row.
-            var actually_line_count_per_package = Math.Floor((double)bufferByteCount / rows.First().Count);
+            var rowsPerPackage = Math.Floor((double)bufferByteCount / rows.First().Count);
 
             // For example, a 512-byte budget and 50-byte rows fit 10 rows per package, so 95 rows
             // make 10 packages, the last with 5.
-            var packageCount = Math.Ceiling(rows.Count / actually_line_count_per_package);
+            var packageCount = Math.Ceiling(rows.Count / rowsPerPackage);
             var index = 0;
             for (int y = 0; y < packageCount; y++)
             {
                 List<byte> package = new List<byte>();
                 List<List<byte>> samePackageRows = new List<List<byte>>();
-                for (int yy = 0; yy < actually_line_count_per_package && index < rows.Count; yy++)
+                for (int yy = 0; yy < rowsPerPackage && index < rows.Count; yy++)
                 {
                     List<byte> row = rows[index];
                     samePackageRows.Add(row);

@@ -25,7 +25,7 @@ namespace Print.Printers
             DefaultMarginTop = 0;
             DefaultMarginRight = 0;
             IconPath = "pack://application:,,,/Print;component/Images/66.png";
-            PrintCmdMode = global::Print.PrintCmdMode.Custom;
+            PrintCmdMode = PrintCmdMode.Custom;
             IsRFIDEnabled = true;
             RFIDTypes = new List<RFIDType>();
             RFIDTypes.Add(RFIDType.MicroPrint);

@@ -32,7 +32,7 @@ namespace Print.Printers
             MaxLabelWidth = 2000;
             IconPath = "pack://application:,,,/Print;component/Images/T3200.png";
 
-            PrintCmdMode = global::Print.PrintCmdMode.Custom;
+            PrintCmdMode = PrintCmdMode.Custom;
         }
     }
 }

@@ -21,7 +21,7 @@ namespace Print.Printers.Categorys
         {
             base.InitializeDefaultProperty();
 
-            this.PrintCmdMode = global::Print.PrintCmdMode.CPCL;
+            this.PrintCmdMode = PrintCmdMode.CPCL;
         }
 
         public override byte[] GetPrintData(PrintItem printItem)
@@ -42,18 +42,16 @@ namespace Print.Printers.Categorys
             int pix_x = bmp.Width;
             // Integer division drops trailing pixels: a 203-pixel row gives 25 bytes, and its last
             // 3 pixels are never sent.
-            int pix_byte_x = (int)Math.Floor((float)(pix_x / 8)); //一行的数据
+            int pix_byte_x = pix_x / 8; //一行的数据
 
             int pix_y = bmp.Height;
-            int pix_byte_y = (int)Math.Floor((float)(pix_y / 8));
-            string chenter = "\r\n";
+            string newLine = "\r\n";
             StringBuilder datas = new StringBuilder();
             // CPCL header: offset 0, 200×200 resolution, label height in pixel rows, then the copy
             // count.
-            datas.Append(string.Format("! 0 200 200 {0} {1}" + chenter + "EG {2} {3} 0 0" + chenter, pix_y, Copies, pix_byte_x, pix_y));
+            datas.Append(string.Format("! 0 200 200 {0} {1}" + newLine + "EG {2} {3} 0 0" + newLine, pix_y, Copies, pix_byte_x, pix_y));
             BitmapData bd = bmp.LockBits(new Rectangle(0, 0, pix_x, pix_y), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
-            int count = 0; byte[] result;
-            byte* bd_scan0 = (byte*)bd.Scan0;
+                        byte* bd_scan0 = (byte*)bd.Scan0;
             for (int y = 0; y < pix_y; y++)
             {
                 int ox = 0;
@@ -64,30 +62,26 @@ namespace Print.Printers.Categorys
                     {
                         // Only the first byte of each 3-byte pixel is tested. A value below 150
                         // prints a dot.
-                        int ppp_r = bd_scan0[ox];
-                        if (ppp_r < 150)
+                        if (bd_scan0[ox] < 150)
                         {
-                            int z = bitArray[i];
-                            d_8bit += z;
+                            d_8bit += bitArray[i];
                         }
                         ox += 3;
                     }
 
                     datas.Append(d_8bit.ToString("X2"));
-                    count++;
 
                 }
                 // Rows are advanced by Stride rather than width × 3, because GDI+ pads each row.
                 bd_scan0 += bd.Stride;
-            };
+            }
             bmp.UnlockBits(bd);
             bd = null;
             GC.Collect();
             GC.WaitForPendingFinalizers();
             GC.Collect();
-            datas.Append(chenter + "FORM" + chenter + "PRINT" + chenter);
-            result = Encoding.UTF8.GetBytes(datas.ToString());
-            return result;
+            datas.Append(newLine + "FORM" + newLine + "PRINT" + newLine);
+            return Encoding.UTF8.GetBytes(datas.ToString());
         }
 
     }

@@ -17,7 +17,7 @@ namespace Print.Printers.Categorys
         {
             base.InitializeDefaultProperty();
 
-            this.PrintCmdMode = global::Print.PrintCmdMode.ESC;
+            this.PrintCmdMode = PrintCmdMode.ESC;
         }
 
         /// <summary>
@@ -75,14 +75,12 @@ namespace Print.Printers.Categorys
             byte nH = (byte)(width / 256);
             byte paperType = GetPaperType(paperGapType);
             byte[] paperTypeCmd = new byte[] { 0x1d, 0x28, 0x4b, 0x3, 0x0, 0x51, 0x48, paperType };
-            byte[] paperPositionCmd = new byte[] { 0x1b, 0x24, 0x00, 0x00 };
-            byte[] paperGapPosition = new byte[] { 0x1d, 0x50, 20, 255 };
             byte[] lineSpacingCmd = new byte[] { 0x1b, 0x33, 0x00 };
             // Density and speed are cast to byte, so values above 255 wrap.
             byte heatDensity = (byte)density;
-            byte[] HeatTimeCmd = new byte[] { 0x1d, 0x28, 0x4b, 0x03, 0x00, 0x30, 0x30, heatDensity };
+            byte[] heatTimeCmd = new byte[] { 0x1d, 0x28, 0x4b, 0x03, 0x00, 0x30, 0x30, heatDensity };
             byte printSpeed = (byte)speed;
-            byte[] HeatTimeCmd1 = new byte[] { 0x1d, 0x28, 0x4b, 0x03, 0x00, 0x31, 0x30, printSpeed };
+            byte[] printSpeedCmd = new byte[] { 0x1d, 0x28, 0x4b, 0x03, 0x00, 0x31, 0x30, printSpeed };
 
             byte[] printPos = new byte[] { 0x1b, 0x2a, 0x00, 0x00, 0x00 };
             // Mode 0x21 is the 24-dot ESC * bit-image mode, which matches the 3 bytes per column
@@ -92,8 +90,8 @@ namespace Print.Printers.Categorys
             printPos[4] = nH;
 
             datalist.AddRange(lineSpacingCmd);//1b33 00
-            datalist.AddRange(HeatTimeCmd);
-            datalist.AddRange(HeatTimeCmd1);
+            datalist.AddRange(heatTimeCmd);
+            datalist.AddRange(printSpeedCmd);
 
             datalist.AddRange(paperTypeCmd);
 
@@ -113,18 +111,17 @@ namespace Print.Printers.Categorys
                             // below 150 prints.
                             if (bmp.GetPixel(x, i * 24 + j * 8 + u).R < 150)
                             {
-                                int sumDot = bitArray[u];
-                                sumDot8 += sumDot;
+                                sumDot8 += bitArray[u];
                             }
 
                         }
-                        datalist.Add((byte)(sumDot8));//bits contains an array of 8 pixels at Vertical direction
+                        datalist.Add((byte)sumDot8);//bits contains an array of 8 pixels at Vertical direction
                     }
 
                 }
 
                 datalist.Add(13);//换行
-            };
+            }
             datalist.Add(0x0c);
             // init device
             datalist.AddRange(CustomCommandBytes.Initialize);

@@ -57,7 +57,7 @@ namespace Print.Printers.Categorys
                 // colour equals the pass colour or IsPaused is cleared elsewhere; there is no
                 // timeout. A colour that is neither the original nor the wanted one sets
                 // WrongColorRibbon.
-                if (ribbonColor != null && ribbonColor.HasValue)
+                if (ribbonColor.HasValue)
                 {
                     Color originalColor = ribbonColor.Value;
                     CurrentPrintTask.IsPaused = true;
@@ -66,7 +66,7 @@ namespace Print.Printers.Categorys
                     {
                         System.Threading.Thread.Sleep(100);
                         ribbonColor = GetPrinterRibbonColor();
-                        if (ribbonColor.HasValue && ribbonColor != null)
+                        if (ribbonColor.HasValue)
                         {
                             if (ribbonColor.Value == currentColor)
                             {
@@ -126,7 +126,7 @@ namespace Print.Printers.Categorys
 
                 var cmdData = GetPrintCmdBytes(printItem.Image, printItem.Density, printItem.Speed, printItem.PagerGapType, currentColor);
                 // The reply is not checked.
-                var data = UsbDevice.WriteAndRead(cmdData, 10000);
+                UsbDevice.WriteAndRead(cmdData, 10000);
             }
             return PrinterError.NoError;
         }
@@ -235,9 +235,8 @@ namespace Print.Printers.Categorys
                 // against 303 × 11.8 = 3575.4, about 212 pixels go from each side.
                 if (width > maxPrintPixelWidth)  //超过打印范围的大小 
                 {
-                    double tempWidth = width;
+                    originalLeft = originalLeft + (width - maxPrintPixelWidth) / 2;  //这个相当于新的左边距
                     width = maxPrintPixelWidth;
-                    originalLeft = originalLeft + (tempWidth - maxPrintPixelWidth) / 2;  //这个相当于新的左边距
                 }
             }
 
@@ -474,7 +473,7 @@ namespace Print.Printers.Categorys
         protected override byte GetDefaultOffset()
         {
             // Fills the 0x37 slot of the print command.
-            return 00;
+            return 0;
         }
 
         public int DefaultCarvingSpeed
@@ -518,16 +517,13 @@ namespace Print.Printers.Categorys
                 var firstPoint = path.First();
                 sb.AppendLine(string.Format("G1 X{0} Y{1}", firstPoint.X.ToString("0.0000", CultureInfo.InvariantCulture), firstPoint.Y.ToString("0.0000", CultureInfo.InvariantCulture)));
                 sb.AppendLine("M3");
-                CarvingPoint prevPoint = firstPoint;
                 for (int i = 1; i < path.Count; i++)
                 {
                     CarvingPoint point = path[i];
                     if (point is CircleCarvingPoint)//圆刀（Circle）
                     {
                         CircleCarvingPoint circlePoint = point as CircleCarvingPoint;
-                        var x = circlePoint.CenterX;
-                        var y = circlePoint.CenterY;
-                        sb.AppendLine(string.Format("G2 X{0} Y{1} I{2}J{3}", circlePoint.X.ToString("0.0000", CultureInfo.InvariantCulture), circlePoint.Y.ToString("0.0000", CultureInfo.InvariantCulture), x.ToString("0.0000", CultureInfo.InvariantCulture), y.ToString("0.0000", CultureInfo.InvariantCulture)));
+                        sb.AppendLine(string.Format("G2 X{0} Y{1} I{2}J{3}", circlePoint.X.ToString("0.0000", CultureInfo.InvariantCulture), circlePoint.Y.ToString("0.0000", CultureInfo.InvariantCulture), circlePoint.CenterX.ToString("0.0000", CultureInfo.InvariantCulture), circlePoint.CenterY.ToString("0.0000", CultureInfo.InvariantCulture)));
                     }
                     else if (point is ArcCarvingPoint)//圆弧刀（Arc）
                    
@@ -543,7 +539,6 @@ namespace Print.Printers.Categorys
                     {
                         sb.AppendLine(string.Format("G1 X{0} Y{1}", point.X.ToString("0.0000", CultureInfo.InvariantCulture), point.Y.ToString("0.0000", CultureInfo.InvariantCulture)));
                     }
-                    prevPoint = point;
 
                 }
             }

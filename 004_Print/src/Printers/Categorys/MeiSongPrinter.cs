@@ -213,17 +213,14 @@ namespace Print.Printers.Categorys
 			// each low byte first. Example: 305 px wide gives ceil(38.1)=39, rounded up to 40, so
 			// xL=40 and xH=0.
 			lstBytes.AddRange(new byte[] { 0x1d, 0x76, 0x30, 0x0 });
-			int xMod = source.Width;
-			int yMod = source.Height;
-			int xH = (int)Math.Ceiling(xMod / 8.0);
-			if (xH % 2 != 0)
-				xH++; //必须为偶数
+			int widthBytes = (int)Math.Ceiling(source.Width / 8.0);
+			if (widthBytes % 2 != 0)
+				widthBytes++; //必须为偶数
 
-			int yH = yMod;
-			var byteXL = xH % 256;
-			var byteXH = xH / 256;
-			var byteYL = yH % 256;
-			var byteYH = yH / 256;
+			var byteXL = widthBytes % 256;
+			var byteXH = widthBytes / 256;
+			var byteYL = source.Height % 256;
+			var byteYH = source.Height / 256;
 			lstBytes.Add((byte)byteXL);
 			lstBytes.Add((byte)byteXH);
 			lstBytes.Add((byte)byteYL);
@@ -241,7 +238,6 @@ namespace Print.Printers.Categorys
 			int width = bmp.Width;
 			int height = bmp.Height;
 			int tWidth = (int)Math.Ceiling(width / 8.0);
-			int tHeight = height;
 			if (tWidth % 2 != 0) { tWidth++; } //打印宽度为8的倍数，该值必须为偶数
 			// The bitmap is locked as 24bpp whatever its own format is, so both readers can assume
 			// 3 bytes per pixel.
@@ -250,11 +246,11 @@ namespace Print.Printers.Categorys
 			List<byte> lstBytes = null;
 			if (targetColor != null)
 			{
-				lstBytes = GetImageData(bmp, tWidth, tHeight, data, targetColor.Value);
+				lstBytes = GetImageData(bmp, tWidth, height, data, targetColor.Value);
 			}
 			else
 			{
-				lstBytes = GetImageData(bmp, tWidth, tHeight, data);
+				lstBytes = GetImageData(bmp, tWidth, height, data);
 			}
 			bmp.UnlockBits(data);
 			data = null;
@@ -276,20 +272,17 @@ namespace Print.Printers.Categorys
 				for (int j = 0; j < x; j++)
 				{
 					int bwValue = 0;
-					int size2 = 8;
 					// The loop stops at bmp.Width, so the unused bits of the last byte and any
 					// byte added by the even rounding stay 0 (unprinted). Each row still emits
 					// exactly x bytes, which matches the header width.
-					for (int k = 0; k < size2 && currX < bmp.Width; k++)
+					for (int k = 0; k < 8 && currX < bmp.Width; k++)
 					{
 						currX++;
 						// Only the first byte of each pixel is tested (blue in Format24bppRgb
 						// memory). A value below 150 prints the dot.
-						int c = ptr[currIndex];
-						if (c < 150)
+						if (ptr[currIndex] < 150)
 						{
-							int value = valueArr[k];
-							bwValue += value;
+							bwValue += valueArr[k];
 						}
 
 						currIndex += 3;
@@ -324,8 +317,7 @@ namespace Print.Printers.Categorys
 				for (int j = 0; j < x; j++)
 				{
 					int bwValue = 0;
-					int size2 = 8;
-					for (int k = 0; k < size2 && currX < bmp.Width; k++)
+					for (int k = 0; k < 8 && currX < bmp.Width; k++)
 					{
 						currX++;
 						// Format24bppRgb memory holds blue, green, red in that order.
@@ -336,8 +328,7 @@ namespace Print.Printers.Categorys
 						// pixel stays blank.
 						if (r == targetColor.R && g == targetColor.G && b == targetColor.B)
 						{
-							int value = valueArr[k];
-							bwValue += value;
+							bwValue += valueArr[k];
 						}
 						currIndex += 3;
 					}
@@ -409,12 +400,12 @@ namespace Print.Printers.Categorys
 
 				// Bits 3 and 4 form a two-bit code: 0 idle, 1 busy, 2 print finished, 3 carve
 				// finished.
-				int tmpIntV = 0;
+				int stateCode = 0;
 				if (bitArr[3])
-					tmpIntV += 1;
+					stateCode += 1;
 				if (bitArr[4])
-					tmpIntV += 2;
-				switch (tmpIntV)
+					stateCode += 2;
+				switch (stateCode)
 				{
 					case 0:
 						info.IsBusy = false;

@@ -42,11 +42,11 @@ namespace Print.Printers.Categorys
 
 			// The size arrives as two bytes, low byte first: 0x00,0x16 gives 5632. A missing or
 			// wrong-length reply falls back to 5612, and that value is cached too.
-			var strData = UsbDevice.WriteAndRead(CustomCommandBytes.GetBufferSize, 2000);
-			if (strData == null || strData.Length != 2)
+			var reply = UsbDevice.WriteAndRead(CustomCommandBytes.GetBufferSize, 2000);
+			if (reply == null || reply.Length != 2)
 				this._maxBufferSize = 5612; //设置个默认值
 			else
-			  this._maxBufferSize = strData[0] + strData[1] * 0X100;
+			  this._maxBufferSize = reply[0] + reply[1] * 0X100;
 
 			return this._maxBufferSize.Value;
 		}
@@ -93,8 +93,6 @@ namespace Print.Printers.Categorys
 				actualPrintItem.Image.RotateFlip(RotateFlipType.Rotate180FlipNone);
 			}
 
-			var xPoint = 0;
-
 			// Millimetres are converted to dots and rounded up. At 8 dots/mm, 40.2 mm gives
 			// ceil(321.6)=322.
 			var newWidth = (int)Math.Ceiling(actualPrintItem.Width * PixelCountPerMM);
@@ -103,7 +101,7 @@ namespace Print.Printers.Categorys
 			// When the label plus its left margin exceeds MaxPrintWidth (mm), left placement is
 			// used whatever PrintPosition says.
 			var noFormat = actualPrintItem.Width + actualPrintItem.MarginLeft > MaxPrintWidth;
-			var newXMargin = (int)(xPoint + actualPrintItem.MarginLeft * PixelCountPerMM);
+			var newXMargin = (int)(actualPrintItem.MarginLeft * PixelCountPerMM);
 			var newYMargin = (int)Math.Ceiling(actualPrintItem.MarginTop * PixelCountPerMM);
 
 			if (PrintPosition == PrintPosition.Left || noFormat)
@@ -115,8 +113,8 @@ namespace Print.Printers.Categorys
 			{
 				var imageBitmap = Utils.ImageUtil.Resize(actualPrintItem.Image, newWidth, newHeight);
 
-				double oldMargin = Math.Ceiling((actualPrintItem.Width - actualPrintItem.MarginLeft) * PixelCountPerMM);
-				double oldMarginY = Math.Ceiling((actualPrintItem.Height + actualPrintItem.MarginTop) * PixelCountPerMM);
+				double canvasWidth = Math.Ceiling((actualPrintItem.Width - actualPrintItem.MarginLeft) * PixelCountPerMM);
+				double canvasHeight = Math.Ceiling((actualPrintItem.Height + actualPrintItem.MarginTop) * PixelCountPerMM);
 				//计算右边的距离
 				double rightSpace = actualPrintItem.Width - actualPrintItem.MarginLeft - MaxPrintWidth;
 				if (rightSpace <= 0)
@@ -125,7 +123,7 @@ namespace Print.Printers.Categorys
 				//准备打印的Image距离打印机的最右边的距离，为负数时往左移动这个值
 				rightSpace = -rightSpace * PixelCountPerMM;
 
-				imageBitmap = Utils.ImageUtil.Translate(imageBitmap, (int)oldMargin, (int)oldMarginY, (int)rightSpace, newYMargin); //偏移量为负数的时候表示往右偏移量个mm
+				imageBitmap = Utils.ImageUtil.Translate(imageBitmap, (int)canvasWidth, (int)canvasHeight, (int)rightSpace, newYMargin); //偏移量为负数的时候表示往右偏移量个mm
 				actualPrintItem.Image = CutNoPrintArea(imageBitmap, printItem.PagerGapType, 0);
 			}
 			return actualPrintItem;
@@ -189,17 +187,17 @@ namespace Print.Printers.Categorys
 			var y = actualPrintBitmap.Height;
 			//总标区数
 			byte labelCount = 1;
-			byte direcation = (byte)1; //0为顺时针旋转90度 1为逆时针旋转90度
+			byte direction = 1; //0为顺时针旋转90度 1为逆时针旋转90度
 			byte blackOnly = 0;
 			// The label length in dots is the bitmap height, low byte first. For example, 600 is
 			// sent as 0x58, 0x02.
-			int lableCountMore = actualPrintBitmap.Height; //标签长度扩展
+			int labelLength = actualPrintBitmap.Height; //标签长度扩展
 
-			var bytesLow = lableCountMore % 0x100;
-			var bytesHigh = lableCountMore / 0x100;
+			var bytesLow = labelLength % 0x100;
+			var bytesHigh = labelLength / 0x100;
 
-			var bytesLow2 = ((int)0) % 0x100; //偏移量低字节
-			var bytesHigh2 = ((int)0) / 0x100; //偏移量高字节
+			var offsetLow = 0; //偏移量低字节
+			var offsetHigh = 0; //偏移量高字节
 
 			#region 发送设置命令
 
@@ -207,12 +205,12 @@ namespace Print.Printers.Categorys
 			lstAll.AddRange(CustomCommandBytes.SetLabelParameters);
 			lstAll.Add((byte)bytesLow);
 			lstAll.Add((byte)bytesHigh);
-			lstAll.Add((byte)bytesLow2);
-			lstAll.Add((byte)bytesHigh2);
+			lstAll.Add((byte)offsetLow);
+			lstAll.Add((byte)offsetHigh);
 			lstAll.Add((byte)x);
 			lstAll.Add(blackOnly);  // 0x00 (0x01为不打印加工条带，只打印标签）
 			lstAll.Add(labelCount); //标签数量
-			lstAll.Add(direcation);
+			lstAll.Add(direction);
 
 			#endregion
 
@@ -250,8 +248,7 @@ namespace Print.Printers.Categorys
 							}
 							else
 							{
-								int value = valueArr[k];
-								bwValue += value;
+								bwValue += valueArr[k];
 							}
 							currIndex += 3;
 						}
@@ -402,12 +399,12 @@ namespace Print.Printers.Categorys
 
 			if (lastError != null && lastError.Length >= 1)
 			{
-				int lenth = 3;
+				int length = 3;
 				if (lastError.Length < 3)
-					lenth = lastError.Length;
+					length = lastError.Length;
 
-				var tmpArr = new byte[lenth];
-				for (int i = 0; i < lenth; i++)
+				var tmpArr = new byte[length];
+				for (int i = 0; i < length; i++)
 				{
 					tmpArr[i] = lastError[i];
 				}

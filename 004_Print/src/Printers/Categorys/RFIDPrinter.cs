@@ -130,8 +130,8 @@ namespace Print.Printers.Categorys
         /// </summary>
         bool WaitUntilIdle(int timeOut = 30000)
         {
-            int t = 0;
-            while (t < timeOut)
+            int elapsed = 0;
+            while (elapsed < timeOut)
             {
                 var state = GetState();
                 switch (state)
@@ -148,7 +148,7 @@ namespace Print.Printers.Categorys
                     case RFIDState.Error:
                         return false;
                 }
-                t += _waitTimeSpan;
+                elapsed += _waitTimeSpan;
                 System.Threading.Thread.Sleep(_waitTimeSpan);
             }
             return false;
@@ -185,7 +185,7 @@ namespace Print.Printers.Categorys
                 dataLength += parameters.Length;
             }
             int pL = dataLength % 256;
-            double pH = Math.Floor((double)(dataLength / 256));
+            int pH = dataLength / 256;
 
             package.AddRange(RFIDDataPackageHeader);
             package.Add((byte)pL);
@@ -214,7 +214,7 @@ namespace Print.Printers.Categorys
                     _lastRFIDError = error;
                     LastError = (PrinterError)(1000 + (int)error);
                 }
-                return error; ;
+                return error;
             }
             return RFIDError.UnknowError;
         }
@@ -400,7 +400,6 @@ namespace Print.Printers.Categorys
                 byte m = 0x20;
                 int epclength = epcData.Length * 8;
                 byte n = 0x01;
-                byte[] data = epcData;
                 var dataList = new List<byte>();
                 dataList.Add(n);
                 dataList.AddRange(new byte[] { m, 0x00 });
@@ -455,12 +454,9 @@ namespace Print.Printers.Categorys
             {
                 int s = 8;
 
-                byte[] apc = null;
                 byte[] epc = null;
                 while (s < response.Length - 1)
                 {
-                    //PC
-                    byte[] pcData = new byte[2] { response[s], response[s + 1] };
                     //EPC
                     int length = GetEPCLength(response[s + 1]);
                     s += 2;
@@ -472,7 +468,6 @@ namespace Print.Printers.Categorys
                     }
                     s++;
 
-                    apc = pcData;
                     epc = epcData;
                 }
                 return epc;
@@ -486,8 +481,7 @@ namespace Print.Printers.Categorys
         static int GetEPCLength(byte byteValue)
         {
             //PC的Bit4-0表示长度
-            int length = byteValue / 4;
-            return length;
+            return byteValue / 4;
         }
 
         /// <summary>
@@ -500,12 +494,12 @@ namespace Print.Printers.Categorys
             //先启用打印机进入命令模式
             var enable = CustomCommandBytes.FactoryEnableCmd;
             var enableData = usbDevice.WriteAndRead(enable, 2000);
-            if (enableData != null && enableData.Length >= 1 && enableData[0] == 0x4f)//打开成功
+            if (enableData != null && enableData.Length >= 1 && enableData[0] == OK)//打开成功
             {
                 //读椐名称
                 var getNameCommand = CustomCommandBytes.Get6068NameCmd;
                 var data = usbDevice.WriteAndRead(getNameCommand, 2000);
-                if (data != null && data.Length > 0 && data[0] == 0x4F)
+                if (data != null && data.Length > 0 && data[0] == OK)
                 {
                     byte[] temp = new byte[16];
                     Array.Copy(data, 45, temp, 0, temp.Length);

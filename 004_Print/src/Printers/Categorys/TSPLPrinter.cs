@@ -33,35 +33,35 @@ namespace Print.Printers.Categorys
         }
         public override PrintItem GetActualPrintItem(PrintItem printItem)
         {
-            var maxItem = new PrintItem();
-            maxItem.Image = new Bitmap(printItem.Image);
-            maxItem.Density = printItem.Density;
-            maxItem.Speed = printItem.Speed;
-            maxItem.PagerGapType = printItem.PagerGapType;
-            maxItem.Width = printItem.Width;
-            maxItem.MarginLeft = printItem.MarginLeft;
-            maxItem.MarginTop = printItem.MarginTop;
-            maxItem.Height = printItem.Height;
+            var actualPrintItem = new PrintItem();
+            actualPrintItem.Image = new Bitmap(printItem.Image);
+            actualPrintItem.Density = printItem.Density;
+            actualPrintItem.Speed = printItem.Speed;
+            actualPrintItem.PagerGapType = printItem.PagerGapType;
+            actualPrintItem.Width = printItem.Width;
+            actualPrintItem.MarginLeft = printItem.MarginLeft;
+            actualPrintItem.MarginTop = printItem.MarginTop;
+            actualPrintItem.Height = printItem.Height;
 
             switch (printItem.Direction)
             {
                 case PrintDirection.Rotate270:
                     {
-                        maxItem.Image.RotateFlip(RotateFlipType.Rotate270FlipNone);
-                        maxItem.Width = printItem.Height;
-                        maxItem.Height = printItem.Width;
+                        actualPrintItem.Image.RotateFlip(RotateFlipType.Rotate270FlipNone);
+                        actualPrintItem.Width = printItem.Height;
+                        actualPrintItem.Height = printItem.Width;
                         break;
                     }
                 case PrintDirection.Rotate90:
                     {
-                        maxItem.Image.RotateFlip(RotateFlipType.Rotate90FlipNone);
-                        maxItem.Width = printItem.Height;
-                        maxItem.Height = printItem.Width;
+                        actualPrintItem.Image.RotateFlip(RotateFlipType.Rotate90FlipNone);
+                        actualPrintItem.Width = printItem.Height;
+                        actualPrintItem.Height = printItem.Width;
                         break;
                     }
                 case PrintDirection.Rotate180:
                     {
-                        maxItem.Image.RotateFlip(RotateFlipType.Rotate180FlipNone);
+                        actualPrintItem.Image.RotateFlip(RotateFlipType.Rotate180FlipNone);
                         break;
                     }
             }
@@ -70,14 +70,14 @@ namespace Print.Printers.Categorys
                 // Size in pixels is millimetres times PixelCountPerMM, rounded up: 50 mm at 8
                 // px/mm gives 400. Margins are zero here because GetPrintData passes them as the
                 // BITMAP x and y.
-                int width = (int)Math.Ceiling(maxItem.Width * PixelCountPerMM);
-                int height = (int)Math.Ceiling(maxItem.Height * PixelCountPerMM);
+                int width = (int)Math.Ceiling(actualPrintItem.Width * PixelCountPerMM);
+                int height = (int)Math.Ceiling(actualPrintItem.Height * PixelCountPerMM);
                 int marginLeft = 0;
                 int marginTop = 0;
 
-                maxItem.Image = Utils.ImageUtil.ResizeAndTranslate(maxItem.Image, width, height, marginLeft, marginTop);
+                actualPrintItem.Image = Utils.ImageUtil.ResizeAndTranslate(actualPrintItem.Image, width, height, marginLeft, marginTop);
             }
-            return maxItem;
+            return actualPrintItem;
         }
 
         /// <summary>
@@ -138,8 +138,7 @@ namespace Print.Printers.Categorys
                         // leave it 0.
                         if (rgb > 106)
                         {
-                            int value = valueArr[b];
-                            k += value;
+                            k += valueArr[b];
                         }
                         f += 3;
                     }
@@ -159,7 +158,7 @@ namespace Print.Printers.Categorys
 
             printData.AddRange(result);
             // The leading CRLF ends the binary data. PRINT 1, 1 prints one set of one copy.
-            var footer = Encoding.Default.GetBytes("\r\nPRINT 1, 1\r\n"); ;
+            var footer = Encoding.Default.GetBytes("\r\nPRINT 1, 1\r\n");
 
             printData.AddRange(footer);
 

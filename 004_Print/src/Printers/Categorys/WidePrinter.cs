@@ -43,25 +43,20 @@ namespace Print.Printers.Categorys
 
             // Bitmap height goes to G and bitmap width to K, rounded down to a multiple of 8: a
             // 603×400 bitmap gives &G400K600&.
-            int iWidth = bmp.Height;
-            int iHeight = bmp.Width;
-            var printData = BasePrintImageCmd(iWidth, iHeight, btBitmap, printItem.Density, printItem.Speed);
-            return printData;
+            return BasePrintImageCmd(bmp.Height, bmp.Width, btBitmap, printItem.Density, printItem.Speed);
         }
 
         private byte[] BasePrintImageCmd(int height, int width, byte[] bt, int density, int speed)
         {
             List<byte> result = new List<byte>();
-            int iWidth = height;
-            int iHeigh = width;
-            int iWidth8 = (int)(iHeigh - iHeigh % 8);
+            int width8 = width - width % 8;
 
             //开始
             result.AddRange(Encoding.ASCII.GetBytes("&WK&"));
             //打印份数
             result.AddRange(Encoding.ASCII.GetBytes(string.Format("&DY&{0}", System.Math.Min(99, System.Math.Max(1, Copies)))));
             //标签规格 
-            result.AddRange(Encoding.ASCII.GetBytes(string.Format("&G{0}K{1}&", iWidth,iWidth8)));
+            result.AddRange(Encoding.ASCII.GetBytes(string.Format("&G{0}K{1}&", height, width8)));
             //标签类型 0:间隙纸或黑标 1:连续纸
             result.AddRange(Encoding.ASCII.GetBytes(LabelType == 0 ? "&YH&" : "&WH&"));
             //打印浓度
@@ -90,12 +85,11 @@ namespace Print.Printers.Categorys
             System.GC.Collect();
             int width = bmp.Width;
             int height = bmp.Height;
-            int labelLength = (int)System.Math.Floor((double)width / 8);
-            int zHeigh = height;
+            int labelLength = width / 8;
+            int bandHeight = height;
 
             int gCheckSplit = 400;
-            int gWhiteValue = width;
-            int gSegments = (int)System.Math.Floor((double)height / gCheckSplit);
+            int gSegments = height / gCheckSplit;
             int gLeaveHeight = height % gCheckSplit;
             gSegments++;
             System.Drawing.Imaging.BitmapData data = null;
@@ -113,17 +107,17 @@ namespace Print.Printers.Categorys
                     }
                     else
                     {
-                        zHeigh = gLeaveHeight;
-                        data = bmp.LockBits(new Rectangle(0, j * gCheckSplit, gWhiteValue, gLeaveHeight), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
+                        bandHeight = gLeaveHeight;
+                        data = bmp.LockBits(new Rectangle(0, j * gCheckSplit, width, gLeaveHeight), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
                     }
                 }
                 else
                 {
-                    zHeigh = gCheckSplit;
-                    data = bmp.LockBits(new Rectangle(0, j * gCheckSplit, gWhiteValue, gCheckSplit), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
+                    bandHeight = gCheckSplit;
+                    data = bmp.LockBits(new Rectangle(0, j * gCheckSplit, width, gCheckSplit), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
                 }
                 byte* scan = (byte*)data.Scan0;
-                for (int q = 0; q < zHeigh; q++)//行数
+                for (int q = 0; q < bandHeight; q++)//行数
                 {
                     int f = 0;
                     data2 = new byte[labelLength];//记录像素值数组。
@@ -136,15 +130,14 @@ namespace Print.Printers.Categorys
                             //黑值从小于0到小于255 阈值定义 阈值：150
                             if (rgb < 150)
                             {
-                                int value = valueArr[b];//取出像素点基值
-                                k += value;
+                                k += valueArr[b];//取出像素点基值
                             }
                             f += 3;
                         }
                         data2[n] = (byte)k;//一行一行给数组赋值
                     }
                     //无意义行合并
-                    if (data2.SequenceEqual(data1) && q > 0 && q != zHeigh - 1)
+                    if (data2.SequenceEqual(data1) && q > 0 && q != bandHeight - 1)
                     {
 
                         top++;
@@ -215,9 +208,7 @@ namespace Print.Printers.Categorys
                 }
                 else
                 {
-                    var codeFistWordByFormat = 0xc0 + count;
-
-                    data.Add((byte)codeFistWordByFormat);//轨行出现的长度，最多63个
+                    data.Add((byte)(0xc0 + count));//轨行出现的长度，最多63个
                 }
 
                 //复制传入的无用数据
@@ -245,9 +236,7 @@ namespace Print.Printers.Categorys
 
             if (count > 1)
             {
-                var codeFistWordByFormat = 0xc0 + count;
-
-                data.Add((byte)codeFistWordByFormat);//轨行出现的长度，最多63个
+                data.Add((byte)(0xc0 + count));//轨行出现的长度，最多63个
                 data.Add(lastUnit);
             }
             else

@@ -17,7 +17,7 @@ namespace Print.Printers.MS
             // At 8 pixels per mm, MaxPrintWidth 256 corresponds to 2048 pixels.
             this.PixelCountPerMM = 8;
             this.MaxPrintWidth = 256;
-            this.PrintPosition = global::Print.PrintPosition.Center;
+            this.PrintPosition = PrintPosition.Center;
         }
     }
 }

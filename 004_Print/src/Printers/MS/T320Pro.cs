@@ -22,7 +22,7 @@ namespace Print.Printers.MS
             this.MaxPrintWidth = 303;
             // 11.8 pixels per mm is about 300 dpi (11.8 × 25.4 ≈ 299.7).
             this.PixelCountPerMM = 11.8;
-            this.PrintPosition = global::Print.PrintPosition.Center;
+            this.PrintPosition = PrintPosition.Center;
         }
         protected override List<byte[]> ImageToPrintContent(Bitmap bmp, int density, int speed, PaperGapType paperGapType)
         {
