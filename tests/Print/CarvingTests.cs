@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests.Print
 {
     /// <summary>
-    /// Job 24: MeiSongCarvingPrinter's G-code and Carve.
+    /// MeiSongCarvingPrinter's G-code and Carve.
     /// </summary>
     public class CarvingTests
     {

@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests.Print
 {
     /// <summary>
-    /// Job 18: printer.Print(bitmap, ...) queues a task that sends the family's command stream to the device.
+    /// printer.Print(bitmap, ...) queues a task that sends the family's command stream to the device.
     /// </summary>
     public class PrintImageTests
     {

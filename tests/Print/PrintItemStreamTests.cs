@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests.Print
 {
     /// <summary>
-    /// Job 20 for the streams built from a PrintItem: PT-210E's packages and a turned TSPL label.
+    /// The command streams built from a PrintItem: PT-210E's packages and a turned TSPL label.
     /// </summary>
     public class PrintItemStreamTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests.Print
 {
     /// <summary>
-    /// Job 19: print an item through the task queue.
+    /// Print an item through the task queue.
     /// </summary>
     public class PrintTaskTests
     {

@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests.Print
 {
     /// <summary>
-    /// Job 28: PrinterManager finds the printers in a folder laid out as /sys/class/usbmisc.
+    /// PrinterManager finds the printers in a folder laid out as /sys/class/usbmisc.
     /// </summary>
     public class PrinterManagerTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests.Print
 {
     /// <summary>
-    /// Job 21: selectable values, MeiSong's mapping, paper types, widths and margins, and the cut of the unprintable area.
+    /// Selectable values, MeiSong's mapping, paper types, widths and margins, and the cut of the unprintable area.
     /// </summary>
     public class PrinterSettingsTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests.Print
 {
     /// <summary>
-    /// Job 26: the queries that tell what printer is attached and how it stands.
+    /// The queries that tell what printer is attached and how it stands.
     /// </summary>
     public class ProbeTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests.Print
 {
     /// <summary>
-    /// Job 23: PT-68DC writes a tag before printing; its packages, state bits and error codes.
+    /// PT-68DC writes a tag before printing; its packages, state bits and error codes.
     /// </summary>
     public class RFIDTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests.Print
 {
     /// <summary>
-    /// Job 27: each series' defaults, selectable lists and model names.
+    /// Each series' defaults, selectable lists and model names.
     /// </summary>
     public class SeriesTests
     {

@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests.Print
 {
     /// <summary>
-    /// Job 22: readiness and the last error of each family, read from the printer's replies.
+    /// Readiness and the last error of each family, read from the printer's replies.
     /// </summary>
     public class StatusTests
     {

@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests.Utils
 {
     /// <summary>
-    /// Job 10, against a small HTTP server on 127.0.0.1.
+    /// WebClientUtil and MyWebClient against a small HTTP server on 127.0.0.1.
     /// </summary>
     public class WebClientTests : IDisposable
     {
