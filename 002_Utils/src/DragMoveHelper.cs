@@ -6,7 +6,8 @@ namespace Utils
 {
     public class DragMoveHelper : DependencyObject
     {
-        public static DependencyProperty CanDragMoveProperty = DependencyProperty.RegisterAttached("CanDragMove", typeof(bool), typeof(FrameworkElement), new PropertyMetadata(true)); Point _dragStartPoint;
+        public static DependencyProperty CanDragMoveProperty = DependencyProperty.RegisterAttached("CanDragMove", typeof(bool), typeof(FrameworkElement), new PropertyMetadata(true));
+        Point _dragStartPoint;
         double _startLeft;
         double _startTop;
 
