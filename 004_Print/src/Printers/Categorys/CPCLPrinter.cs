@@ -51,7 +51,7 @@ namespace Print.Printers.Categorys
             // count.
             datas.Append(string.Format("! 0 200 200 {0} {1}" + newLine + "EG {2} {3} 0 0" + newLine, pix_y, Copies, pix_byte_x, pix_y));
             BitmapData bd = bmp.LockBits(new Rectangle(0, 0, pix_x, pix_y), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
-                        byte* bd_scan0 = (byte*)bd.Scan0;
+            byte* bd_scan0 = (byte*)bd.Scan0;
             for (int y = 0; y < pix_y; y++)
             {
                 int ox = 0;
